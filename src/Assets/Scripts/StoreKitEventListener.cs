@@ -1,0 +1,6 @@
+using UnityEngine;
+using MiniJSON;
+
+public class StoreKitEventListener : MonoBehaviour
+{
+}
