@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StorePanelController : MonoBehaviour
+{
+	//! popup that shows the purchase progress ("Button/Label")
+	public GameObject _waitingPopUp;
+}

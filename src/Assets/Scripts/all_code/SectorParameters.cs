@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SectorParameters : MonoBehaviour
+{
+	public bool canSwipe = true;
+}
