@@ -105,9 +105,11 @@ public static class LevelUi
 		levelComplete.Level = Levels.NormalLevels;
 		levelComplete._loadingPanel = loading;
 		levelComplete._loadingPercentage = ui.per;
-		Scene.Button("NextButton", complete, complete, "OnNextPressed");
+		// each level's panel offers only the neighbours it has (Next on the last level would index past Level)
+		int at = System.Array.IndexOf(Levels.NormalLevels, Application.loadedLevelName);
+		if (at < Levels.NormalLevels.Length - 1) Scene.Button("NextButton", complete, complete, "OnNextPressed");
 		Scene.Button("RetryButton", complete, complete, "OnRetryPressed");
-		Scene.Button("PreviousButton", complete, complete, "OnPrevPressed");
+		if (at > 0) Scene.Button("PreviousButton", complete, complete, "OnPrevPressed");
 
 		GameObject over = Scene.Obj("PanelGameOver", anchor);
 		PanelLogicGameOver overLogic = over.AddComponent<PanelLogicGameOver>();
@@ -130,7 +132,7 @@ public static class LevelUi
 		panel._scoreCountLabel = Scene.Label("Label_Score", go).gameObject;
 		panel.coinsLabel = Scene.Label("Label_Coins", go).gameObject;
 		panel.kamiGemlabel = Scene.Label("Label_Gems", go).gameObject;
-		panel.MarkerLabel = Scene.Label("Label_Marker", go).gameObject;
+		if (name == "PanelGameOverAwesome") panel.MarkerLabel = Scene.Label("Label_Marker", go).gameObject;
 		Scene.Button("PlayAgainButton", go, go, "PlayAgainPressed");
 		Scene.Button("MainMenuButton", go, go, "MainMenuPressed");
 		Scene.Button("StoreButton", go, go, "StorePressed");

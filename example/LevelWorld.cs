@@ -4,7 +4,7 @@ using UnityEngine;
 
 // The world side of a game level: the player with its plane and ball, the camera, the GameLogic, the marker and a
 // track along +z (x = 0, y = 1) that a player flying straight (20 units/s) meets in this order (z):
-// 12 15 18 tokens, 22 boost, 26 magnet, 30 kami gem; 34 38 42 tutorial coins in the left lane (x = -3);
+// 12 15 18 tokens, 22 boost, 26 magnet, 30 kami gem; 34 38 42 tutorial coins (magnet, gold, boost) in the left lane (x = -3);
 // 46 SwipeLeft, 51 SwipeRight, 56 swipeup, 61 swipedown, 64 Swipe sector (no swiping), 66..72 height checkpoint,
 // 75 widthRange (6); 78 rightturn .. leftturn at 92 .. back on x = 0 near z 84 (see the detour below);
 // 100 marker (then 300, 500...); 106 wardash (to 125); car 1 (lane x = 5) at 118 starts when the player is 60 away;
@@ -121,9 +121,10 @@ public static class LevelWorld
 		Pickup("BoostToken", "boost_token", track, 0f, 22f);
 		Pickup("MagnetToken", "boost_magnet", track, 0f, 26f).gameObject.AddComponent<OnHItMagnet>();
 		Pickup("KamiGem", "kami_gem", track, 0f, 30f);
-		Pickup("GoldToken_tutorial", "fold_token", track, -3f, 34f);
-		Pickup("BoostToken_token", "boost_token", track, -3f, 38f);
-		Pickup("BoostMagnet_tutorial", "boost_magnet", track, -3f, 42f);
+		// the tutorial coins, magnet first: its part of the tutorial is the one that starts the "next" sequence
+		Pickup("BoostMagnet_tutorial", "boost_magnet", track, -3f, 34f);
+		Pickup("GoldToken_tutorial", "fold_token", track, -3f, 38f);
+		Pickup("BoostToken_token", "boost_token", track, -3f, 42f);
 
 		string[] swipes = { "SwipeLeft", "SwipeRight", "swipeup", "swipedown" };
 		for (int i = 0; i < 4; i++) Zone(swipes[i], track, 0f, 46f + 5f * i, 10f, 1f);

@@ -20,18 +20,17 @@ public static class MenuLevel
 		GameObject anchor = Scene.Obj("Anchor", camera);
 		anchor.AddComponent<SizeAdjustment>();
 		UIController ui = anchor.AddComponent<UIController>();
-		GameObject go = anchor;
 
 		GameObject main = Scene.Obj("MainScreenPanel", anchor);
 		foreach (string s in new[] { "label_score", "label_progress" }) Scene.Label("Label", Scene.Obj("Sprite", Scene.Obj(s, main)));
 		Scene.Add<UITexture>("UserImage", main).gameObject.AddComponent<userImage>();
-		ui._kamiLabel = Stats(main, go);
-		Buttons(main, go, "PlayButton:ChaseModePressed", "PlaneButton:PlanePressed", "StoreButton:StorePressed",
+		ui._kamiLabel = Stats(main, anchor);
+		Buttons(main, anchor, "PlayButton:ChaseModePressed", "PlaneButton:PlanePressed", "StoreButton:StorePressed",
 			"LeaderboardButton:LeaderboardPressed", "FriendButton:FriendPressed");
 
 		GameObject planes = Scene.Obj("PlaneSelection", anchor);
-		Stats(planes, go);
-		Buttons(planes, go, "BackButton:PlaneSelectionBack");
+		Stats(planes, anchor);
+		Buttons(planes, anchor, "BackButton:PlaneSelectionBack");
 		ui._spriteList = new List<UISprite>();
 		GameObject[] select = new GameObject[6];
 		for (int i = 0; i < 6; i++)
@@ -47,34 +46,34 @@ public static class MenuLevel
 			UISprite active = Scene.Add<UISprite>("Active", card, false);
 			lockManager.ActiveSprite = active.gameObject;
 			ui._spriteList.Add(active);
-			GameObject buy = Scene.Button("Buy", card, go, "BuyPressed");
+			GameObject buy = Scene.Button("Buy", card, anchor, "BuyPressed");
 			lockManager.PurchaseButton = buy.GetComponent<UIButton>();
 			Scene.Add<UISprite>("Background", buy).spriteName = "btn-buy";
 			Scene.Label("Label", buy, Prices[i].ToString());
-			select[Selects[i] - 1] = Scene.Button("Select", card, go, "PlaneSelected" + Selects[i]);
+			select[Selects[i] - 1] = Scene.Button("Select", card, anchor, "PlaneSelected" + Selects[i]);
 		}
 		ui.Plane1 = select[0]; ui.Plane2 = select[1]; ui.Plane3 = select[2];
 		ui.Plane4 = select[3]; ui.Plane5 = select[4]; ui.Plane6 = select[5];
 
 		ui._confirmationPopUp = Scene.Obj("ConfirmationPopUp", anchor, false);
 		Scene.Label("Label", ui._confirmationPopUp, "Buy this plane?");
-		Buttons(ui._confirmationPopUp, go, "YesButton:yes", "NoButton:no");
+		Buttons(ui._confirmationPopUp, anchor, "YesButton:yes", "NoButton:no");
 		ui._waitingPopUp = Popup("WaitingPopUp", anchor, "not enough coins");
 
 		GameObject mine = Scene.Obj("PanelMine", anchor);
 		mine.AddComponent<mineStats>();
 		foreach (string s in new[] { "GoldLabel_count", "Gem_Label_count", "magnet_Label_count", "Speed_Label_gold", "Label_scorecount", "Label_markerCount" }) Scene.Label(s, mine);
 		Buttons(mine, mine, "BackButton:back");
-		Buttons(mine, go, "StoreButton:MineToStore");
+		Buttons(mine, anchor, "StoreButton:MineToStore");
 
 		GameObject store = Scene.Obj("StorePanel", anchor);
 		StorePanelController storeController = store.AddComponent<StorePanelController>();
 		store.AddComponent<GoogleIABEventListener>();
 		storeController._waitingPopUp = Popup("WaitingPopUp", store, "please wait...");
-		Stats(store, go);
-		Buttons(store, go, "BackButton:LeaderboardBack");
+		Stats(store, anchor);
+		Buttons(store, anchor, "BackButton:LeaderboardBack");
 
-		foreach (string s in new[] { "Leaderboard", "LeaderboardFB" }) Buttons(Scene.Obj(s, anchor), go, "BackButton:LeaderboardBack");
+		foreach (string s in new[] { "Leaderboard", "LeaderboardFB" }) Buttons(Scene.Obj(s, anchor), anchor, "BackButton:LeaderboardBack");
 
 		ui.LoadingPanel = Scene.Obj("LoadingPanel", anchor, false);
 		ui.LoadingPanel.AddComponent<LoadingPanel>();

@@ -47,10 +47,11 @@ public static class Program
 				Host.Frame();
 				break;
 			case "gui": Host.PressGui(rest); Host.Frame(); break;
+			case "load": Application.LoadLevel(rest); Host.Frame(); break;
 			case "show":
 				if (rest.Length == 0) ShowLabels(); else Show(rest);
 				break;
-			default: Console.WriteLine("commands: run N, tap, key NAME, axis NAME VALUE, tilt X Y, click PATH, gui TEXT, show [PATH]"); break;
+			default: Console.WriteLine("commands: run N, tap, key NAME, axis NAME VALUE, tilt X Y, click PATH, gui TEXT, load LEVEL, show [PATH]"); break;
 		}
 	}
 

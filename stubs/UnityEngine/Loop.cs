@@ -199,7 +199,7 @@ namespace UnityEngine
 		static void StopCoroutines(MonoBehaviour b)
 		{
 			foreach (Coroutine c in coroutines)
-				if (c.owner == b) c.dead = true;
+				if ((object)c.owner == b) c.dead = true;
 		}
 
 		static void RunCoroutinesAndInvokes()

@@ -169,7 +169,7 @@ namespace UnityEngine
 				{
 					if (j == i || (owners[j] != null && j < i) || owners[i] == owners[j]) continue;
 					if (!(cols[i].isTrigger || cols[j].isTrigger) || !boxes[i].Intersects(boxes[j])) continue;
-					Collider a = cols[i].id < cols[j].id ? cols[i] : cols[j], b = a == cols[i] ? cols[j] : cols[i];
+					Collider a = cols[i].id < cols[j].id ? cols[i] : cols[j], b = (object)a == cols[i] ? cols[j] : cols[i];
 					now[((long)a.id << 32) | (uint)b.id] = (a, b);
 				}
 			}

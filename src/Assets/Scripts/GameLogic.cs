@@ -85,10 +85,13 @@ public class GameLogic : MonoBehaviour
 		}
 	}
 
+	// the camera keeps up along the track and eases sideways and in height
 	void LateUpdate()
 	{
 		Transform cam = Camera.main.transform;
-		cam.position = Vector3.Lerp(cam.position, _player.position + _cameraOffset, cameraFollowSpeed * Time.deltaTime);
+		Vector3 target = _player.position + _cameraOffset;
+		Vector3 eased = Vector3.Lerp(cam.position, target, cameraFollowSpeed * Time.deltaTime);
+		cam.position = new Vector3(eased.x, eased.y, target.z);
 	}
 
 	public void PlayZoomInAndStartGame()

@@ -99,6 +99,7 @@ public class Player : MonoBehaviour
     void Awake()
     {
         Application.targetFrameRate = 300;
+        _direction = MOVE_DIRECTION.FORWARD;
         DB.SetDB();
         SendMessage("ChangePlayerMode", PlayerMode.PLAYER_MODE_BALL, SendMessageOptions.DontRequireReceiver); ;
         _gameLogic = GameObject.Find("GameLogic").GetComponent("GameLogic") as GameLogic;
@@ -248,6 +249,7 @@ public class Player : MonoBehaviour
             {
                 _timerToIncreaseBaseSpeed = 0;
                 _activeController._baseVelocity = _activeController._baseVelocity + (_activeController._baseVelocity * 0.25f);
+                _activeController.SetState(_activeController.transform.localPosition, _activeController._baseVelocity);
                 maxSpeedUp -= 1;
             }
 
@@ -364,6 +366,8 @@ public class Player : MonoBehaviour
             }
             else if (type == "kami_gem")
             {
+                DB.setIntForKey(DB.getIntForKey("KEY_NO_OF_KAMIGEM") + 1, "KEY_NO_OF_KAMIGEM");
+                Messenger.Broadcast("PlayerMessage.KAMI_GEM_COLLECTED");
                 position.z += 2;
                 foreach (ParticleSystem ps in _particleKamiGem)
                 {
@@ -528,6 +532,7 @@ public class Player : MonoBehaviour
 
                 }
 
+                _planeController._SonicBoom.SetActive(false);
                 _planeController._magneticGlowMesh.SetActive(false);
                  _PlayerPower = MAX_TOKENS;
                 break;

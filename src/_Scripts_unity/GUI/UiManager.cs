@@ -118,6 +118,7 @@ public class UiManager : MonoBehaviour {
                 _spawned.transform.parent = Anchor.transform;
                 _spawned._loadingPanel = _loadingPanel.gameObject;
                 _spawned._loadingPercentage = per;
+                _spawned._storePanel = _storePanel;
                
                 _spawned.gameObject.transform.localScale = new Vector3(2.2f,2.2f,2.2f);
                 _spawned.gameObject.transform.localPosition = new Vector3(0, 0, 0);

@@ -513,6 +513,7 @@ public class PlaneController : BaseController
 				else if(collider.tag == "sonicboom")
 				{
 					    _SonicBoom.SetActive(true);
+						Messenger.Broadcast<string>(PlayerEffects.SONIC_BOOM_ACTIVATED, PlayerEffects.SONIC_BOOM_ACTIVATED);
 						StartCoroutine(endSonicBoom());
 				}
 		}

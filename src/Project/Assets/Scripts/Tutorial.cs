@@ -20,6 +20,11 @@ public class Tutorial : MonoBehaviour
             Destroy(GetComponent<Tutorial>());
         }
     }
+    void OnDestroy()
+    {
+        Messenger.RemoveListener<string>("TUTORIAL_COIN", new Callback<string>(StateChanged));
+    }
+
     public void Gamestatus(string state)
     {
         switch (state)
