@@ -27,6 +27,9 @@ public static class MenuLevel
 		ui._kamiLabel = Stats(main, anchor);
 		Buttons(main, anchor, "PlayButton:ChaseModePressed", "PlaneButton:PlanePressed", "StoreButton:StorePressed",
 			"LeaderboardButton:LeaderboardPressed", "FriendButton:FriendPressed");
+		GameObject demo = Scene.Obj("DemoUI", anchor);
+		demo.AddComponent<DemoUI>();
+		Buttons(demo, demo, "GoButton:OnGoPressed");
 
 		GameObject planes = Scene.Obj("PlaneSelection", anchor);
 		Stats(planes, anchor);
