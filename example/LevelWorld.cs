@@ -135,7 +135,7 @@ public static class LevelWorld
 		// goes back to its path's z, about 84), straight on at x 0; the zones are wide enough for any steering
 		Zone("rightturn", track, 0f, 78f, 10f, 2f);
 		Zone("movestraight", track, 8f, 78f, 2f, 10f);
-		Zone("leftturn", track, 8f, 92f, 10f, 2f);
+		Zone("leftturn", track, 8f, 92f, 8f, 2f);
 		Zone("movestraight", track, 0f, 85f, 2f, 10f);
 
 		Pickup("WarDash", "wardash", track, 0f, 106f);

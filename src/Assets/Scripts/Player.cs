@@ -147,6 +147,7 @@ public class Player : MonoBehaviour
         _panelLogicHud.SetBoostCount(_numBoostCoinColected);
 
         Messenger.AddListener<bool>("PlayerMessage.KAMI_GEM_USED", KamiGemUsed);
+        CheckReviveStatus();
     }
 
     void OnDestroy()
