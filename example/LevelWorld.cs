@@ -43,7 +43,7 @@ public static class LevelWorld
 			foreach (string name in PlaneNames) Scene.Obj(name, glow);
 		}
 		plane._magneticGlowMesh = glow.transform.Find("Simple").gameObject;
-		plane._SonicBoom = Scene.Obj("SonicBoom", pc);
+		plane._SonicBoom = Scene.Obj("SonicBoom", playerGo); // put on the plane when shown
 		plane._SonicBoom.AddComponent<AdjustPosition>().Target = pc;
 		iTweenPathVector dash = pc.AddComponent<iTweenPathVector>();
 		dash.pathName = "wardashpath";

@@ -533,7 +533,6 @@ public class Player : MonoBehaviour
 
                 }
 
-                _planeController._SonicBoom.SetActive(false);
                 _planeController._magneticGlowMesh.SetActive(false);
                  _PlayerPower = MAX_TOKENS;
                 break;
