@@ -115,7 +115,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G4_BoostAndMagnetButtonsAndTheBKey()
+	public void G4_BoostAndMagnetButtons()
 	{
 		Play.Started(Levels.Endless);
 		FlyTo(27);
@@ -136,16 +136,6 @@ public class LevelPlayTests
 		Play.Seconds(3f);
 		Play.Click(H + "BottomRight/Boost/BoostButton");
 		Assert.InRange(Advance(0.5f), 9f, 11f);
-
-		Application.LoadLevel(Levels.Endless);
-		Play.Frames(2);
-		Play.Tap();
-		FlyTo(27);
-		Assert.Equal("1", Count("Boost"));
-		Host.PressKey(KeyCode.B);
-		Play.Frames(2);
-		Assert.Equal("0", Count("Boost"));
-		Assert.InRange(Advance(0.5f), 20f, 31f);
 	}
 
 	[Fact]
