@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 // The UI side of a game level: "UI Root/Camera/Anchor/..." with its panels, the game over prefabs and the
@@ -30,7 +29,7 @@ public static class LevelUi
 		Sprite("ImgVignette", hud);
 		GameObject death = Sprite("DeathEffect", hud).gameObject;
 		death.AddComponent<redScreenEffect>();
-		SetField(hudLogic, "_deathEffect", death);
+		Scene.SetField(hudLogic, "_deathEffect", death);
 		GameObject bottomLeft = Scene.Obj("Bottomleft", hud), bottomRight = Scene.Obj("BottomRight", hud);
 		GameObject topLeft = Scene.Obj("TopLeft", hud), topRight = Scene.Obj("TopRight", hud), center = Scene.Obj("Center", hud);
 		Scene.Label("LblScore", bottomLeft, "0");
@@ -44,7 +43,7 @@ public static class LevelUi
 		Scene.Label("LblMarkerDistance", spacer, "0");
 		Scene.Label("LblMarkerCurrReached", spacer, "0");
 		Scene.Label("LblMarkerHighReached", Scene.Obj("MarkerSpacer", topRight), "0");
-		Scene.Button("PauseButton", topRight, hud, "PausePressed").AddComponent<BoxCollider>();
+		Scene.Button("PauseButton", topRight, hud, "PausePressed");
 		Scene.Label("LblMessage", center);
 		Scene.Label("LblMarkerTime", center);
 
@@ -144,16 +143,11 @@ public static class LevelUi
 	{
 		GameObject go = Scene.Obj(group, parent);
 		Scene.Label(label, go, "0");
-		Scene.Button(button, go, target, functionName).AddComponent<BoxCollider>();
+		Scene.Button(button, go, target, functionName);
 	}
 
 	static UISprite Sprite(string name, GameObject parent)
 	{
 		return Scene.Add<UISprite>(name, parent);
-	}
-
-	static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 	}
 }

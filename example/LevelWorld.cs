@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 // The world side of a game level: the player with its plane and ball, the camera, the GameLogic, the marker and a
@@ -72,9 +71,9 @@ public static class LevelWorld
 		player._particlePickupBoost = Scene.Particles("PickupBoost", fx);
 		player._particlePlaneCollide = Scene.Particles("PlaneCollide", fx);
 		player._particleBallCollide = Scene.Particles("BallCollide", fx);
-		SetField(player, "_particleMagnet", new[] { Scene.Particles("PickupMagnet", fx) });
-		SetField(player, "_particleKamiGem", new[] { Scene.Particles("PickupKamiGem", fx) });
-		SetField(player, "_particleBoost", new[] { Scene.Particles("BoostToken", fx) });
+		Scene.SetField(player, "_particleMagnet", new[] { Scene.Particles("PickupMagnet", fx) });
+		Scene.SetField(player, "_particleKamiGem", new[] { Scene.Particles("PickupKamiGem", fx) });
+		Scene.SetField(player, "_particleBoost", new[] { Scene.Particles("BoostToken", fx) });
 		SetPosition shadow = Scene.Add<SetPosition>("PlaneShadow");
 		shadow.Target = pc;
 		shadow.YOffset = -1f;
@@ -95,9 +94,9 @@ public static class LevelWorld
 		for (int i = 0; i < 4; i++) digits[i] = Scene.Add<MeshFilter>("Digit" + i, marker.gameObject).gameObject;
 		Mesh[] meshes = new Mesh[10];
 		for (int i = 0; i < 10; i++) meshes[i] = new Mesh { name = "Number" + i };
-		SetField(marker, "displayObjects", digits);
-		SetField(marker, "countMeshes", meshes);
-		SetField(marker, "notificationSound", Scene.Clip("sfx_marker"));
+		Scene.SetField(marker, "displayObjects", digits);
+		Scene.SetField(marker, "countMeshes", meshes);
+		Scene.SetField(marker, "notificationSound", Scene.Clip("sfx_marker"));
 
 		// the track: a plain parent in normal levels, the first chase block in the endless one
 		GameObject track = endless ? null : Scene.Obj("Track");
@@ -226,10 +225,5 @@ public static class LevelWorld
 		block.AddComponent<ModularBox>().zScale = length;
 		block.AddComponent<ChaseTtack>().firstBlock = first;
 		return block;
-	}
-
-	static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
 	}
 }

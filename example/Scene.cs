@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 // What an NGUI button's message component held in the scene: the object and the message a click sends.
@@ -55,12 +55,6 @@ public static class Scene
 		return go;
 	}
 
-	public static T Set<T>(T component, Action<T> setup) where T : Component
-	{
-		setup(component);
-		return component;
-	}
-
 	// A trigger box with a tag, as the track's colliders were.
 	public static GameObject Trigger(string name, string tag, GameObject parent, Vector3 position, Vector3 size)
 	{
@@ -70,6 +64,12 @@ public static class Scene
 		go.transform.localScale = size;
 		go.AddComponent<BoxCollider>().isTrigger = true;
 		return go;
+	}
+
+	// An inspector value the scene held in a serialized private field.
+	public static void SetField(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
 	}
 
 	public static AudioClip Clip(string name)
