@@ -70,6 +70,9 @@ public static class LevelUi
 		ui._storePanel = store.AddComponent<StorePanelController>();
 		ui._storePanel._waitingPopUp = Scene.Obj("WaitingPopUp", store, false);
 		Scene.Label("Label", Scene.Obj("Button", ui._storePanel._waitingPopUp), "please wait...");
+		store.AddComponent<GoogleIABEventListener>();
+		MenuLevel.BuyButtons(store);
+		Scene.Button("BackButton", store, store, "back");
 
 		GameObject deathMessage = Scene.Obj("DeathMessage", anchor);
 		deathMessage.AddComponent<DeathMessage>();

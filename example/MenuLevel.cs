@@ -74,6 +74,7 @@ public static class MenuLevel
 		store.AddComponent<GoogleIABEventListener>();
 		storeController._waitingPopUp = Popup("WaitingPopUp", store, "please wait...");
 		Stats(store, anchor);
+		BuyButtons(store);
 		Buttons(store, anchor, "BackButton:LeaderboardBack");
 
 		foreach (string s in new[] { "Leaderboard", "LeaderboardFB" }) Buttons(Scene.Obj(s, anchor), anchor, "BackButton:LeaderboardBack");
@@ -95,6 +96,13 @@ public static class MenuLevel
 		Scene.Button("StatsButton", stats, ui, "StatsSelected");
 		Scene.Label("CoinLabel", Scene.Obj("Coins", stats));
 		return Scene.Label("GemLabel", Scene.Obj("Gems", stats));
+	}
+
+	// The store's buy buttons, one named after each product GoogleIABEventListener knows.
+	public static void BuyButtons(GameObject store)
+	{
+		foreach (string product in new[] { "bag.coins", "box.coins", "chest.coins", "vault.coins", "bucket.gems.com", "pile.gems" })
+			Scene.Button(product, store, store, "BuyPressed");
 	}
 
 	// A popup with its "Button/Label" message, inactive.

@@ -99,6 +99,12 @@ public class LevelFlowTests
 		Play.Click(A + sorry + "StoreButton");
 		Assert.True(Shown("StorePanel"));
 		Assert.False(Shown(sorry));
+		Play.Click(A + "StorePanel/box.coins");
+		Play.Seconds(0.6f);
+		Assert.Equal("purchase failed", Play.Text(A + "StorePanel/WaitingPopUp/Button/Label"));
+		Play.Click(A + "StorePanel/BackButton");
+		Assert.False(Shown("StorePanel"));
+		ClickAndLoad(sorry + "MainMenuButton", Levels.Menu);
 		Play.NoExceptions();
 	}
 

@@ -121,13 +121,17 @@ public class MenuTests
 		Play.Menu();
 		Click(Main + "StoreButton");
 		Showing("StorePanel", Main);
-		Ui(Wait).SetActive(true); // as the store's buy buttons (not in the host) would
-		GoogleIAB.purchaseProduct("bag.coins");
-		Play.Frames(1);
-		Assert.Equal("purchase failed", Text(Wait + "Button/Label"));
-		Play.Seconds(2.1f);
-		Assert.False(Shown(Wait));
-		Assert.Equal("please wait...", Text(Wait + "Button/Label"));
+		foreach (string product in new[] { "bag.coins", "pile.gems" })
+		{
+			Click("StorePanel/" + product);
+			Assert.True(Shown(Wait) && Text(Wait + "Button/Label") == "please wait...");
+			Play.Seconds(0.6f);
+			Assert.Equal("purchase failed", Text(Wait + "Button/Label"));
+			Assert.True(Play.Logged("purchaseFailedEvent: purchase failed: " + product + " (billing is not available)"));
+			Play.Seconds(2f);
+			Assert.False(Shown(Wait));
+		}
+		Assert.Equal(0, DB.getIntForKey(Coins));
 		GoogleIAB.answerPaidForTest("chest.coins");
 		Play.Frames(2);
 		Assert.True(Play.Logged("consumePurchaseSucceededEvent: <GooglePurchase> productId: chest.coins"));

@@ -65,10 +65,17 @@ namespace Prime31
 				UnityEngine.Host.NextFrame(() => GoogleIABManager.ConsumeFailed("consume failed: " + sku + " is not owned"));
 		}
 
-		/// <summary>Nothing is ever bought here: answers purchaseFailedEvent on a later frame.</summary>
+		/// <summary>Nothing is ever bought here: answers purchaseFailedEvent half a second later, as a store's round trip would.</summary>
 		public static void purchaseProduct(string sku)
 		{
-			UnityEngine.Host.NextFrame(() => GoogleIABManager.PurchaseFailed("purchase failed: " + sku + " (billing is not available)"));
+			float at = UnityEngine.Time.time + 0.5f;
+			Action answer = null;
+			answer = () =>
+			{
+				if (UnityEngine.Time.time < at) UnityEngine.Host.NextFrame(answer);
+				else GoogleIABManager.PurchaseFailed("purchase failed: " + sku + " (billing is not available)");
+			};
+			UnityEngine.Host.NextFrame(answer);
 		}
 
 		/// <summary>Test only: only a test's own call makes the stand-in answer paid. Records sku as bought

@@ -18,7 +18,7 @@ namespace UnityEngine
 		//! registration order is the build index
 		public static void RegisterLevel(string name, Action build) => Engine.levels.Add((name, build));
 
-		//! forgets every object (without messages), level, pref, log line, input and pending work; time back to 0
+		//! destroys every object (as the app quits), forgets every level, pref, log line, input and pending work; time back to 0
 		public static void Reset()
 		{
 			Engine.Reset();

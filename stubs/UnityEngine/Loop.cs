@@ -386,6 +386,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			foreach (GameObject go in objects.ToArray()) // as the app quits: OnDisable / OnDestroy
+				if (!go.destroyed && (object)go.transform.p == null) DestroyTree(go);
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;

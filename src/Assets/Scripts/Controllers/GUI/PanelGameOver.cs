@@ -67,6 +67,7 @@ public class PanelGameOver : MonoBehaviour {
 	}
     void StorePressed()
     {
+        _storePanel.lastObject = gameObject;
         _storePanel.gameObject.SetActive(true);
         this.gameObject.SetActive(false);
     }
