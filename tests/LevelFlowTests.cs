@@ -131,6 +131,7 @@ public class LevelFlowTests
 		// the blocks passed went ahead, past the first block (0..300); the ground keeps ahead of the camera
 		float[] blocks = { GameObject.Find("Block2").transform.position.z, GameObject.Find("Block3").transform.position.z };
 		Assert.All(blocks, b => Assert.True(b >= 300f && b % 100f == 0f, "block at " + b));
+		Assert.All(new[] { "Block2", "Block3" }, b => Assert.True(GameObject.Find("ChaseTracks/" + b + "/Car") != null, b + "'s car, boomed at 130, is back"));
 		Assert.True(blocks.Max() + 100f > Z + 50f, "no block ahead of " + Z);
 		Assert.InRange(ground.position.z, Camera.main.transform.position.z, Camera.main.transform.position.z + 200f);
 		Play.NoExceptions();

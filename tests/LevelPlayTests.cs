@@ -220,10 +220,12 @@ public class LevelPlayTests
 	public void G7_KamiGemRepairsTheBallIntoAPlaneAndAddsTenSeconds()
 	{
 		Play.Started(N);
-		FlyTo(161);
+		FlyTo(170);
+		float z = P.position.z;
 		int time = int.Parse(Play.Text(H + "Center/LblMarkerTime"));
 		Play.Click(H + "BottomRight/Life/KamiButton");
 		Assert.Equal(Player.PlayerMode.PLAYER_MODE_PLANE, P.playerMode);
+		Assert.InRange(P.position.z, z, z + 1); // from the ball's place, not the plane's last
 		Assert.True(On("PlaneController/plane"));
 		Assert.Equal(3f, P.PlayerPower);
 		Assert.Equal((time + 10).ToString(), Play.Text(H + "Center/LblMarkerTime"));
@@ -231,6 +233,7 @@ public class LevelPlayTests
 		Assert.Equal(0, DB.getIntForKey("KEY_NO_OF_KAMIGEM"));
 		Play.Click(H + "BottomRight/Life/KamiButton"); // no gem left
 		Assert.Equal((time + 10).ToString(), Play.Text(H + "Center/LblMarkerTime"));
+		Assert.True(Advance(0.5f) > 9f);
 	}
 
 	[Fact]

@@ -520,6 +520,7 @@ public class Player : MonoBehaviour
                     }
                     else
                     {
+                        _planeController.SetPlanePosition(_ballController.transform.localPosition); // SetState keeps the plane's z
                         _planeController.SetState(_ballController.transform.localPosition, _ballController.currentVelocity);
                     }
                     _ballController.DeactivateObjectAndChildren(true);

@@ -44,6 +44,7 @@ public class ChaseTtack : MonoBehaviour
 		}
 		foreach (CarController car in GetComponentsInChildren<CarController>(true))
 		{
+			car.gameObject.SetActive(true); // a sonic boom switches cars off
 			car.Reset();
 		}
 	}
