@@ -4,8 +4,9 @@ using UnityEngine;
 // The world side of a game level: the player with its plane and ball, the camera, the GameLogic, the marker and a
 // track along +z (x = 0, y = 1) that a player flying straight (20 units/s) meets in this order (z):
 // 12 15 18 tokens, 22 boost, 26 magnet, 30 kami gem; 34 38 42 tutorial coins (magnet, gold, boost) in the left lane (x = -3);
-// 46 SwipeLeft, 51 SwipeRight, 56 swipeup, 61 swipedown, 64 Swipe sector (no swiping), 66..72 height checkpoint,
-// 75 widthRange (6); 78 rightturn .. leftturn at 92 .. back on x = 0 near z 84 (see the detour below);
+// 44 Swipe sector (no swiping), 46 SwipeLeft (no roll), 49 Swipe sector (swiping), 51 SwipeRight, 56 swipeup,
+// 61 swipedown, 66..72 height checkpoint, 75 widthRange (6); 78 rightturn .. leftturn at 92 .. back on x = 0 near
+// z 84 (see the detour below);
 // 100 marker (then 300, 500...); 106 wardash (to 125); car 1 (lane x = 5) at 118 starts when the player is 60 away;
 // 130 sonicboom; 140 obstacle (crumples), 150 parked car 2 (lane x = -5), 160 obstacle (ball), 190 obstacle (slows
 // the ball, which dies before the marker at 300). Steering to x = +-3 after z 100 passes the obstacles and the cars.
@@ -127,7 +128,8 @@ public static class LevelWorld
 
 		string[] swipes = { "SwipeLeft", "SwipeRight", "swipeup", "swipedown" };
 		for (int i = 0; i < 4; i++) Zone(swipes[i], track, 0f, 46f + 5f * i, 10f, 1f);
-		Zone("Swipe", track, 0f, 64f, 10f, 1f).AddComponent<SectorParameters>().canSwipe = false;
+		Zone("Swipe", track, 0f, 44f, 10f, 1f).AddComponent<SectorParameters>().canSwipe = false;
+		Zone("Swipe", track, 0f, 49f, 10f, 1f).AddComponent<SectorParameters>();
 		Zone("HeightCheckpoint", track, 0f, 69f, 10f, 6f);
 		Zone("widthRange", track, 0f, 75f, 10f, 1f).AddComponent<WidthAmount>()._Amount = 6f;
 		// a detour: right at z 78 (the plane runs along +x at its path's z), straight on at x 8, left at z 92 (the plane

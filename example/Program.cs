@@ -77,7 +77,7 @@ public static class Program
 			Console.WriteLine(path + ": not active or not there");
 			return;
 		}
-		string text = path + ": active, at " + go.transform.position;
+		string text = path + ": active, at " + go.transform.position + ", rotation " + go.transform.eulerAngles;
 		UIWidget widget = go.GetComponent<UIWidget>();
 		if (widget != null) text += ", alpha " + widget.alpha + ", colour " + widget.color;
 		UILabel label = widget as UILabel;

@@ -210,21 +210,6 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_DeathMessageFadesInThenHides()
-	{
-		Start();
-		UILabel label = Play.Find<UILabel>(Ui + "DeathMessage/LblDeathMessage");
-		UiManager.Instance.DeathMessage.DisplayDeathMessage("Crashed!"); // nothing in the game calls it
-		Assert.Equal("Crashed!", label.text);
-		Play.Seconds(0.75f);
-		Assert.InRange(label.alpha, 0.3f, 0.7f);
-		Play.Seconds(1f);
-		Assert.Equal(1f, label.alpha);
-		Play.Seconds(0.5f);
-		Assert.Equal(0f, label.alpha);
-	}
-
-	[Fact]
 	public void G16_MagnetTokenFlagsThePlayersTouch()
 	{
 		OnHItMagnet.Hit = false; // static: other tests touch it

@@ -71,9 +71,8 @@ public class LevelPlayTests
 			left |= Player.direction == Player.MOVE_DIRECTION.LEFT && p.x < 4 && Mathf.Abs(p.z - 84.5f) < 1;
 			if (p.z > 108) dash = System.Math.Max(dash, p.y);
 		}
-		Assert.InRange(rollLeft, 55f, 61f);
+		Assert.InRange(rollLeft, 0f, 5f); // in the sector with no swiping: no swipe roll of 60
 		Assert.InRange(rollRight, -61f, -40f);
-		Assert.False(P._planeController.canSwipe);
 		Assert.InRange(high, 1f, 2.01f); // tilted up: at most half the height, 2, above the path
 		Assert.InRange(highInCheckpoint, 2.05f, 3.01f);
 		Assert.True(right && side && left, "detour: " + right + side + left);
@@ -262,7 +261,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G8_A_LandedPlaneRunsOutOfTimeThroughTheGameOverHandler()
+	public void G8_A_LandedPlaneRunsOutOfTimeThroughTheGameOverHandler_G16_DeathMessageFadesInThenHides()
 	{
 		Play.Started(N);
 		FlyTo(101);
@@ -272,10 +271,18 @@ public class LevelPlayTests
 		Assert.Equal(0.5f, P.position.y, 2);
 		Play.Seconds(19f);
 		Assert.Equal(GameState.RUNNING, Logic.gameState);
-		Play.Seconds(2f);
+		for (int f = 0; f < 120 && Logic.gameState == GameState.RUNNING; f++) Play.Frames(1);
 		Assert.Equal(GameState.OUTOFTIME, Logic.gameState);
 		Assert.True(On("GameOverhandler"));
 		Assert.True(On("PanelGameOverAwesome(Clone)"));
+		UILabel death = Play.Find<UILabel>("DeathMessage/LblDeathMessage");
+		Assert.Equal("Out of time", death.text);
+		Play.Seconds(0.75f);
+		Assert.InRange(death.alpha, 0.3f, 0.7f);
+		Play.Seconds(1f);
+		Assert.Equal(1f, death.alpha);
+		Play.Seconds(0.5f);
+		Assert.Equal(0f, death.alpha);
 	}
 
 	[Fact]

@@ -40,6 +40,8 @@ public class SwipeController : MonoBehaviour
 			PlaneController p = plane;
 			p.CollisionDetected += delegate(Direction direction)
 			{
+				if (!p.canSwipe)
+					return;
 				if (direction == Direction.LEFT || direction == Direction.RIGHT)
 					p.StartCoroutine(p.ApplyManualSwipeHorizontal(direction));
 				else

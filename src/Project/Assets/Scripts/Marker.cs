@@ -161,6 +161,7 @@ public class Marker : MonoBehaviour {
 			GameOverHandler _panelGameOverCtrl = GameOverHandler.GetInstance();
 			_panelGameOverCtrl.gameObject.SetActive(true);
 			_panelGameOverCtrl.show(GameOverCause.OUTOFTIME);
+			UiManager.Instance.DeathMessage.DisplayDeathMessage(timeOutMessage);
 		}
 	}
 
