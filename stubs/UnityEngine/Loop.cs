@@ -332,10 +332,16 @@ namespace UnityEngine
 			Load(index);
 		}
 
-		static void Load(int index)
+		//! destroys every scene root with its children, with OnDisable / OnDestroy
+		static void DestroyScene()
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && (object)go.transform.p == null) DestroyTree(go);
+		}
+
+		static void Load(int index)
+		{
+			DestroyScene();
 			Cleanup();
 			pendingDestroys.Clear();
 			coroutines.Clear();
@@ -386,8 +392,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) // as the app quits: OnDisable / OnDestroy
-				if (!go.destroyed && (object)go.transform.p == null) DestroyTree(go);
+			DestroyScene(); // as the app quits
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
