@@ -261,6 +261,20 @@ public class LevelPlayTests
 	}
 
 	[Fact]
+	public void G8_ABallReachingAMarkerIsRepairedThereAndCountsItOnce()
+	{
+		Play.Started(N);
+		FlyTo(96);
+		Host.PressKey(KeyCode.Space); // a ball
+		FlyTo(101);
+		Play.Seconds(0.5f);
+		Assert.Equal(Player.PlayerMode.PLAYER_MODE_PLANE, P.playerMode);
+		Assert.Equal("Marker 1 !", Play.Text(H + "Center/LblMessage"));
+		Assert.Equal("1", Play.Text(H + "TopLeft/MarkerSpacer/LblMarkerCurrReached"));
+		Assert.Equal(300f, GameObject.Find("Marker").transform.position.z);
+	}
+
+	[Fact]
 	public void G8_A_LandedPlaneRunsOutOfTimeThroughTheGameOverHandler_G16_DeathMessageFadesInThenHides()
 	{
 		Play.Started(N);

@@ -215,7 +215,7 @@ public class Marker : MonoBehaviour {
 	/// <param name="other">Other.</param>
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.tag == "Player")
+		if(other.tag == "Player" && !IsInvoking("OffsetMarker"))
 		{
 			activationCount++;
 
