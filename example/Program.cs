@@ -47,11 +47,18 @@ public static class Program
 				Host.Frame();
 				break;
 			case "gui": Host.PressGui(rest); Host.Frame(); break;
+			case "drag": // moves an object and its children along x, as a finger drags a scroll view's contents
+				string dragPath = rest.Substring(0, rest.LastIndexOf(' '));
+				GameObject dragged = GameObject.Find(dragPath);
+				if (dragged == null) Console.WriteLine(dragPath + ": not active or not there");
+				else dragged.transform.localPosition += new Vector3(Number(args[args.Length - 1]), 0f, 0f);
+				Host.Frame();
+				break;
 			case "load": Application.LoadLevel(rest); Host.Frame(); break;
 			case "show":
 				if (rest.Length == 0) ShowLabels(); else Show(rest);
 				break;
-			default: Console.WriteLine("commands: run N, tap, key NAME, axis NAME VALUE, tilt X Y, click PATH, gui TEXT, load LEVEL, show [PATH]"); break;
+			default: Console.WriteLine("commands: run N, tap, key NAME, axis NAME VALUE, tilt X Y, click PATH, gui TEXT, drag PATH DX, load LEVEL, show [PATH]"); break;
 		}
 	}
 
