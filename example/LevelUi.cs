@@ -107,11 +107,9 @@ public static class LevelUi
 		levelComplete.Level = Levels.NormalLevels;
 		levelComplete._loadingPanel = loading;
 		levelComplete._loadingPercentage = ui.per;
-		// each level's panel offers only the neighbours it has (Next on the last level would index past Level)
-		int at = System.Array.IndexOf(Levels.NormalLevels, Application.loadedLevelName);
-		if (at < Levels.NormalLevels.Length - 1) Scene.Button("NextButton", complete, complete, "OnNextPressed");
+		Scene.Button("NextButton", complete, complete, "OnNextPressed");
 		Scene.Button("RetryButton", complete, complete, "OnRetryPressed");
-		if (at > 0) Scene.Button("PreviousButton", complete, complete, "OnPrevPressed");
+		Scene.Button("PreviousButton", complete, complete, "OnPrevPressed");
 
 		GameObject over = Scene.Obj("PanelGameOver", anchor);
 		PanelLogicGameOver overLogic = over.AddComponent<PanelLogicGameOver>();

@@ -192,7 +192,11 @@ public class LevelDetailTests
 		Start();
 		Until(() => Logic.gameState == GameState.LIFEISABOUTTOEND);
 		Play.Frames(1);
-		Assert.Equal(new Color(255f, 255f, 255f, 255f), Play.Find<UISprite>(Ui + "PanelHUD/DeathEffect").color);
+		UISprite red = Play.Find<UISprite>(Ui + "PanelHUD/DeathEffect");
+		Assert.Equal((1f, 1f, 1f), (red.color.r, red.color.g, red.color.b));
+		Assert.InRange(red.alpha, 0f, 0.01f); // fades in from clear, 0.1 a second
+		Play.Seconds(1);
+		Assert.InRange(red.alpha, 0.09f, 0.11f);
 		Func<GameObject> over = () => GameObject.Find("PanelGameOverAwesome(Clone)") ?? GameObject.Find("PanelGameOverSorry(Clone)");
 		Until(() => over() != null);
 		Assert.Equal(Vector3.one * 2.2f * 1.18f, over().transform.localScale);

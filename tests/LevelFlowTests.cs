@@ -176,6 +176,18 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void G15_NextOnTheLastLevelAndPreviousOnTheFirstStayOnIt()
+	{
+		foreach (var (at, button) in new[] { (3, "NextButton"), (0, "PreviousButton") })
+		{
+			Play.Started(Levels.NormalLevels[at]);
+			Fly(61f, dodge: true);
+			ClickAndLoad("PanelLevelComplete/" + button, Levels.NormalLevels[at], shown: false, bar: false, loading: "30%");
+		}
+		Play.NoExceptions();
+	}
+
+	[Fact]
 	public void G15_GameOverPanelShowsWhyAndRestartsOnTapOrGoesToTheMenu()
 	{
 		Play.Started(Levels.NormalLevels[0]);

@@ -78,7 +78,21 @@ public class LevelPlayTests
 		Assert.True(right && side && left, "detour: " + right + side + left);
 		Assert.InRange(plane.position.x, -0.1f, 0.1f);
 		Assert.InRange(P._planeController._movementWidth, 6f, 6.2f);
+		Assert.InRange(P._ballController._movementWidth, 6f, 6.2f); // the ball it may become takes the new width too
 		Assert.True(dash > 3.5f, "wardash height " + dash);
+	}
+
+	[Fact]
+	public void G2_ALightTiltRaisesThePlaneTheSameBeforeAndAfterTheHeightCheckpoint()
+	{
+		Play.Started(N);
+		TiltControls tilt = Play.Find<TiltControls>("Player");
+		Host.SetTilt(0, 0.2f);
+		FlyTo(60);
+		Assert.True(P.position.y > 0.5f, "tilted up to " + P.position.y);
+		float before = tilt.getAmountY();
+		FlyTo(95);
+		Assert.Equal(before, tilt.getAmountY());
 	}
 
 	[Fact]

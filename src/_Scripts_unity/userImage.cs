@@ -44,7 +44,7 @@ public class userImage : MonoBehaviour {
         }
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         Messenger.RemoveListener<string>("GameMessage.IMAGE_FETCHED", ImageFetched);
     }

@@ -161,6 +161,7 @@ public class Player : MonoBehaviour
 
         _frozen = false;
         _playerMode = _firstController;
+        _planeMode = PlaneMode.IDEAL_STATE;
 
         switch (_playerMode)
         {
@@ -210,6 +211,8 @@ public class Player : MonoBehaviour
         _PlayerPower = MAX_TOKENS;
         _score = 0;
         _timeSinceLastCollided = 0.0f;   
+        _timerToIncreaseBaseSpeed = 0;
+        maxSpeedUp = 10;
     }
 
     public void Freeze()
@@ -219,6 +222,7 @@ public class Player : MonoBehaviour
 
         _ballController.enabled = false;
         _planeController.enabled = false;
+        if (_boatController != null) _boatController.enabled = false;
     }
 
     public void Unfreeze()
@@ -228,6 +232,7 @@ public class Player : MonoBehaviour
 
         _ballController.enabled = true;
         _planeController.enabled = true;
+        if (_boatController != null) _boatController.enabled = true;
     }
 
     void Update()
@@ -569,8 +574,8 @@ public class Player : MonoBehaviour
                 }
 
                 _ballController.ActivateObjectAndChildren(true);
-                _ballController.setPathPos(_planeController.pathPos);
-                _ballController.SetState(_planeController.transform.localPosition, _planeController.currentVelocity);
+                _ballController.setPathPos(_activeController.pathPos);
+                _ballController.SetState(_activeController.transform.localPosition, _activeController.currentVelocity);
 
                 _activeController.DeactivateObjectAndChildren(true);
                 _activeController = _ballController;

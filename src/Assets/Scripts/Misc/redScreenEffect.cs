@@ -10,13 +10,13 @@ public class redScreenEffect : MonoBehaviour
 	}
 	void Start ()
 	{
-		sp.color = new Color(255f,255f,255f,255f);	
+		sp.color = new Color(1f,1f,1f,0f);	
 	}
 	
 
 	void OnEnable ()
 	{
-		sp.color = new Color(255f,255f,255f,255f);	
+		sp.color = new Color(1f,1f,1f,0f);	
 	}
 	
 	// Update is called once per frame
@@ -24,6 +24,7 @@ public class redScreenEffect : MonoBehaviour
 	{
 		Color c = sp.color;
 		c.a +=  Time.deltaTime * 0.1f;
+		sp.color = c;
 		float newSize = transform.localScale.x;
 		newSize -= Time.deltaTime  * 100;
 	}

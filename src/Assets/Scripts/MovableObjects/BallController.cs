@@ -168,7 +168,9 @@ public class BallController : BaseController
 			}
 		}
 		
-		if(vel.x > _sidewardsMaxAbsoluteVelocity)
+		if(Mdirection == Player.MOVE_DIRECTION.RIGHT)
+			vel.z = Mathf.Clamp(vel.z, -1.0f * _sidewardsMaxAbsoluteVelocity, _sidewardsMaxAbsoluteVelocity);
+		else if(vel.x > _sidewardsMaxAbsoluteVelocity)
 			vel.x = _sidewardsMaxAbsoluteVelocity;
 		else if(vel.x < -1.0f * _sidewardsMaxAbsoluteVelocity)
 			vel.x = -1.0f * _sidewardsMaxAbsoluteVelocity;
@@ -249,7 +251,7 @@ public class BallController : BaseController
 	{
 		if (transform.position.y < -0.7f)
 		{
-			Vector3 position = new Vector3(transform.localPosition.x, - 0.0f, transform.localPosition.z);
+			Vector3 position = new Vector3(transform.position.x, - 0.0f, transform.position.z);
 			transform.position = position;
 		}
 
@@ -261,13 +263,15 @@ public class BallController : BaseController
 			return;
 		
 		Vector3 posCurr = transform.localPosition;
+		// sideways offset from the path: x going forward, -z after a right turn (where x is forward)
+		float side = Mdirection == Player.MOVE_DIRECTION.RIGHT ? _pathPos.z - posCurr.z : posCurr.x - _pathPos.x;
 
-		if(posCurr.x < _pathPos.x - 0.5f * _movementWidth + 0.1f && _inputX < 0 && SwipeController.leftDetectorHit)
+		if(side < - 0.5f * _movementWidth + 0.1f && _inputX < 0 && SwipeController.leftDetectorHit)
 		{
 			CollisionDetected(SwipeController.Direction.LEFT);
 			SetSwipeState(true);
 		} 
-		else if(posCurr.x > _pathPos.x + 0.5f * _movementWidth - 0.1f && _inputX > 0 && SwipeController.rightDetectorHit)
+		else if(side > 0.5f * _movementWidth - 0.1f && _inputX > 0 && SwipeController.rightDetectorHit)
 		{
 			CollisionDetected(SwipeController.Direction.RIGHT);
 			SetSwipeState(true);

@@ -17,6 +17,9 @@ public class SwipeController : MonoBehaviour
 	//! how long a swipe zone keeps its side's detector on
 	public float detectorTime = 1.0f;
 	public float lerpSpeed = 10.0f;
+	//! zones on each side whose detector time has not run out
+	int _leftHits = 0;
+	int _rightHits = 0;
 
 	void Awake()
 	{
@@ -53,13 +56,13 @@ public class SwipeController : MonoBehaviour
 	IEnumerator DetectorHit(Direction direction)
 	{
 		if (direction == Direction.LEFT)
-			leftDetectorHit = true;
+			leftDetectorHit = ++_leftHits > 0;
 		else
-			rightDetectorHit = true;
+			rightDetectorHit = ++_rightHits > 0;
 		yield return new WaitForSeconds(detectorTime);
 		if (direction == Direction.LEFT)
-			leftDetectorHit = false;
+			leftDetectorHit = --_leftHits > 0;
 		else
-			rightDetectorHit = false;
+			rightDetectorHit = --_rightHits > 0;
 	}
 }

@@ -46,6 +46,7 @@ public class WidthRangeChange : MonoBehaviour {
 		}
 		float a = Mathf.Lerp(_planeController._movementWidth, _widthRange, Time.deltaTime * _speed);
 		_planeController._movementWidth = a;
+		_ballController._movementWidth = a;
 	  
 	}
 	

@@ -82,6 +82,8 @@ public class PickupItem : ExtendedMonoBehaviour
 		/// </param>
 		private void OnTriggerEnter( Collider other )
 		{
+				if (other.tag != "Player")
+						return;
 				if (gameObject.name == "BoostMagnet_tutorial")
 		        {
 			            Messenger.Broadcast<string>("TUTORIAL_COIN","MagnetTutorial");

@@ -192,8 +192,6 @@ public class PlaneController : BaseController
 						QueryInput();
 						Iterate( Time.deltaTime );
 				
-						if (Input.GetKeyUp(KeyCode.L)) Land();
-				
 						//
 						//  dxdt = 0 => abruptnessX = 0
 						//  abs(dxdt) >= 0.1 => abruptness = 1
@@ -290,6 +288,8 @@ public class PlaneController : BaseController
 		{
 			if (updatePosition)
 				{
+						if (Input.GetKeyUp(KeyCode.L)) Land();
+				
 						if (Mdirection == Player.MOVE_DIRECTION.LEFT) 
 						{
 								
@@ -312,7 +312,7 @@ public class PlaneController : BaseController
 								}
 								if (_angle < 0)
 								{
-										_angle = 0;
+										_angle = Mathf.Min(_angle + Time.deltaTime * 500, 0);
 								}
 								transform.eulerAngles = new Vector3(currPitch - currRollX, _angle, currRollZ);	
 						}

@@ -26,6 +26,7 @@ public class PlaneHeightModifier : MonoBehaviour
 		private void OnEnable()
 		{
 				newHeight = normalHeight;
+				newTiltAmountExp = normalTiltAmount;
 		}
 		
 		private void OnTriggerEnter( Collider other )

@@ -5,6 +5,7 @@ public class TiltControls : MonoBehaviour
 		//! tilt that gives the full amount, before Global.Senstivity
 		public float _sensitivity = 3.0f;
 		
+		//! the expo, in percent, that softens small Y tilts (0: linear, 100: cubic)
 		private float _amountYExp = 1.0f;
 		
 		public float getAmountX()
@@ -15,10 +16,8 @@ public class TiltControls : MonoBehaviour
 		public float getAmountY()
 		{
 				float y = Mathf.Clamp(Input.acceleration.y * Scale(), -1.0f, 1.0f);
-				if (_amountYExp <= 0.0f)
-						return y;
-				float shaped = (float)System.Math.Pow(Mathf.Abs(y), _amountYExp);
-				return y < 0.0f ? -shaped : shaped;
+				float expo = _amountYExp / 100.0f;
+				return (1.0f - expo) * y + expo * y * y * y;
 		}
 		
 		public void setAmountYExp(float exp)
