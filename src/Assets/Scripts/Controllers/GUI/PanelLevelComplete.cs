@@ -47,7 +47,7 @@ public class PanelLevelComplete : GenericPanelHandler
 	{			
 		int index = _getcurrentLevelIndex (_currentLevel);
 
-		StartCoroutine(load(Level[Mathf.Min(index + 1, Level.Length - 1)]));
+		StartCoroutine(load(Level[Mathf.Clamp(index + 1, 0, Level.Length - 1)]));
 		_loadingPanel.SetActive(true);
 		LoadLevel = true;
 	}
@@ -63,7 +63,7 @@ public class PanelLevelComplete : GenericPanelHandler
 	{
 		int index = _getcurrentLevelIndex (_currentLevel);
 
-		StartCoroutine(load(Level[Mathf.Max(index - 1, 0)]));
+		StartCoroutine(load(Level[Mathf.Clamp(index - 1, 0, Level.Length - 1)]));
 		_loadingPanel.SetActive(true);
 		LoadLevel = true;
 	}
