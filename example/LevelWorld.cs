@@ -45,7 +45,7 @@ public static class LevelWorld
 		plane._magneticGlowMesh = glow.transform.Find("Simple").gameObject;
 		plane._SonicBoom = Scene.Obj("SonicBoom", playerGo); // put on the plane when shown
 		plane._SonicBoom.AddComponent<AdjustPosition>().Target = pc;
-		iTweenPathVector dash = pc.AddComponent<iTweenPathVector>();
+		iTweenPath dash = pc.AddComponent<iTweenPath>();
 		dash.pathName = "wardashpath";
 		dash.nodes = new List<Vector3> { new Vector3(0f, 1f, 106f), new Vector3(0f, 4f, 115f), new Vector3(0f, 1f, 125f) };
 
@@ -153,7 +153,7 @@ public static class LevelWorld
 		GameObject bat = Scene.Obj("Bat", track);
 		bat.transform.position = new Vector3(-8f, 6f, 60f);
 		bat.AddComponent<batItween>();
-		iTweenPathVector batPath = Scene.Add<iTweenPathVector>("batpath1", track);
+		iTweenPath batPath = Scene.Add<iTweenPath>("batpath1", track);
 		batPath.pathName = "batpath1";
 		batPath.nodes = new List<Vector3> { new Vector3(-8f, 6f, 60f), new Vector3(0f, 8f, 90f), new Vector3(8f, 6f, 120f) };
 		batPath.gameObject.AddComponent<gizmoz>();

@@ -1,4 +1,4 @@
-// Stand-in for iTween (MoveTo along a path, ValueTo of a colour, iTweenPathVector): a plain stand-in written from the game's calls.
+// Stand-in for iTween (MoveTo along a path, ValueTo of a colour, iTweenPath): a plain stand-in written from the game's calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -127,9 +127,9 @@ public class iTween : MonoBehaviour
 	}
 }
 
-public class iTweenPathVector : MonoBehaviour
+public class iTweenPath : MonoBehaviour
 {
-	static readonly Dictionary<string, iTweenPathVector> paths = new Dictionary<string, iTweenPathVector>(StringComparer.OrdinalIgnoreCase);
+	static readonly Dictionary<string, iTweenPath> paths = new Dictionary<string, iTweenPath>(StringComparer.OrdinalIgnoreCase);
 
 	public string pathName = "";
 	public List<Vector3> nodes = new List<Vector3>();
@@ -141,16 +141,16 @@ public class iTweenPathVector : MonoBehaviour
 
 	void OnDisable()
 	{
-		iTweenPathVector p;
+		iTweenPath p;
 		if (pathName != null && paths.TryGetValue(pathName, out p) && p == this) paths.Remove(pathName);
 	}
 
 	/// <summary>The nodes of the enabled path named name, or null (and an error) if there is none.</summary>
 	public static Vector3[] GetPath(string name)
 	{
-		iTweenPathVector p;
+		iTweenPath p;
 		if (name != null && paths.TryGetValue(name, out p) && p != null) return p.nodes.ToArray();
-		Debug.LogError("iTweenPathVector: no path named " + name);
+		Debug.LogError("iTweenPath: no path named " + name);
 		return null;
 	}
 }

@@ -250,7 +250,7 @@ public class PlaneController : BaseController
 		{
 				_timeAtWardash = Time.time;
 				
-				nodes = this.gameObject.transform.GetComponent<iTweenPathVector>().nodes;
+				nodes = this.gameObject.transform.GetComponent<iTweenPath>().nodes;
 				
 				// Delete all path nodes that are behind the player. Also delete all nodes that are more than 100 meters in front of the player.
 				for (int i = nodes.Count-1; i > 0; i--) {
@@ -267,7 +267,7 @@ public class PlaneController : BaseController
 				nodeData1.y = (this._pathPos.y + (this._localPosY * 0.5f * _movementHeight));
 				nodes[nodes.Count - 1] = nodeData1;
 				iTween.MoveTo(this.gameObject, iTween.Hash(
-						"path", iTweenPathVector.GetPath("wardashpath"), 
+						"path", iTweenPath.GetPath("wardashpath"), 
 						"time", 1.5,"easetype", iTween.EaseType.linear));
 
 		}

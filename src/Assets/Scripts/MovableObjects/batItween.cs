@@ -23,7 +23,7 @@ public class batItween : MonoBehaviour {
 			{
 				iTween.MoveTo(gameObject,
 				              iTween.Hash(
-					"path", iTweenPathVector.GetPath("batpath1"),
+					"path", iTweenPath.GetPath("batpath1"),
 					"time",time,
 					"orientToPath",true,
 					"easetype", iTween.EaseType.easeInOutSine
