@@ -80,7 +80,7 @@ public class GoogleIABEventListener : MonoBehaviour
 
 	void hideWaiting()
 	{
-		UILabel _label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent("UILabel") as UILabel ;
+		UILabel _label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
 		_label.text = "please wait...";
 		storing._waitingPopUp.SetActive(false);	
 	}
@@ -88,7 +88,7 @@ public class GoogleIABEventListener : MonoBehaviour
 	void purchaseFailedEvent( string error )
 	{
 		UILabel _label = null; 
-		_label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent("UILabel") as UILabel;
+		_label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
 		_label.text = "purchase failed";
 		Invoke("hideWaiting", 2);
 		Debug.Log( "purchaseFailedEvent: " + error );

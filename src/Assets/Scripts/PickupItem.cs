@@ -32,7 +32,7 @@ public class PickupItem : ExtendedMonoBehaviour
 		private void Awake()
 		{
 				_player = GameObject.Find("Player").GetComponent<Player>();
-			    _gameLogic = GameObject.Find("GameLogic").GetComponent("GameLogic") as GameLogic;
+			    _gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
 				Util.Assert(_player != null, "_player != null");
 				
 				_mesh = transform.FindChild("Mesh").gameObject;

@@ -102,7 +102,7 @@ public class Player : MonoBehaviour
         _direction = MOVE_DIRECTION.FORWARD;
         DB.SetDB();
         SendMessage("ChangePlayerMode", PlayerMode.PLAYER_MODE_BALL, SendMessageOptions.DontRequireReceiver); ;
-        _gameLogic = GameObject.Find("GameLogic").GetComponent("GameLogic") as GameLogic;
+        _gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
 
         Util.Assert(_planeController != null, "_planeController != null");
         Util.Assert(_ballController != null, "_ballController != null");

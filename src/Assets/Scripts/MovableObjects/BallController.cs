@@ -44,7 +44,7 @@ public class BallController : BaseController
 	#region UNITY FUNCTIONS
 	void Awake()
 	{
-		_player = GameObject.Find("Player").GetComponent("Player") as Player;
+		_player = GameObject.Find("Player").GetComponent<Player>();
 		Util.Assert(_player != null, "_player != null");
 	}
 	void Start()

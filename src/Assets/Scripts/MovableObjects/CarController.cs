@@ -40,7 +40,7 @@ public class CarController : ExtendedMonoBehaviour
 	#region UNITY FUNCTIONS
 	void Awake()
 	{
-		_player = GameObject.Find("Player").GetComponent("Player") as Player;
+		_player = GameObject.Find("Player").GetComponent<Player>();
 		Util.Assert(_player != null, "_player != null");
 
 		gameLogic = GameObject.Find("GameLogic");

@@ -13,7 +13,7 @@ public class WidthRangeChange : MonoBehaviour {
 	public float _speed = 1f;
 	private void Awake()
 	{
-		_player = GameObject.Find("Player").GetComponent("Player") as Player;
+		_player = GameObject.Find("Player").GetComponent<Player>();
 		Util.Assert(_player != null, "_player != null");
 		//! Get ball and plane controler 
 
@@ -26,7 +26,7 @@ public class WidthRangeChange : MonoBehaviour {
 		{
 			return;
 		}
-		WidthAmount _collider = other.GetComponent("WidthAmount") as WidthAmount;
+		WidthAmount _collider = other.GetComponent<WidthAmount>();
 		Util.Assert(_collider != null, "_collider != null");
 		
 

@@ -15,10 +15,10 @@ public class PanelLogicGameOver : GenericPanelHandler
 		Util.Assert(_sfxTimeOut != null, "_sfxTimeOut != null");
 		Util.Assert(_sfxLevelComplete != null, "_sfxLevelComplete != null");
 		
-		_gameLogic = GameObject.Find( "GameLogic" ).GetComponent( "GameLogic" ) as GameLogic;
+		_gameLogic = GameObject.Find( "GameLogic" ).GetComponent<GameLogic>();
 
-		_lblMessage = GameObject.Find( "PanelGameOver/LblMessage" ).GetComponent( "UILabel" ) as UILabel;
-		_imgVignette = GameObject.Find( "PanelGameOver/ImgVignette" ).GetComponent( "UISprite" ) as UISprite;
+		_lblMessage = GameObject.Find( "PanelGameOver/LblMessage" ).GetComponent<UILabel>();
+		_imgVignette = GameObject.Find( "PanelGameOver/ImgVignette" ).GetComponent<UISprite>();
 		_imgVignette.transform.localScale = new Vector3( ( ScreenUtil.getWidth() * ( 768.0f / ScreenUtil.getHeight() ) ) + 40.0f, 808.0f, _imgVignette.transform.localScale.z );
 		
 		Init( "PanelLogicGameOver" );

@@ -50,20 +50,20 @@ public class PanelLogicHUD : GenericPanelHandler
         Util.Assert(_sfxkamiGem != null, "_sfxkamiGem != null");
 
         _GameOverhandler = GameObject.Find("GameOverhandler");
-        _player = GameObject.Find("Player").GetComponent("Player") as Player;
-        _gameLogic = GameObject.Find("GameLogic").GetComponent("GameLogic") as GameLogic;
-        _lblScore = GameObject.Find("PanelHUD/Bottomleft/LblScore").GetComponent("UILabel") as UILabel;
+        _player = GameObject.Find("Player").GetComponent<Player>();
+        _gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
+        _lblScore = GameObject.Find("PanelHUD/Bottomleft/LblScore").GetComponent<UILabel>();
         _reviveButton = GameObject.Find("PanelHUD/Bottomleft/ReviveButton");
         _lblReviveCost = GameObject.Find("PanelHUD/Bottomleft/ReviveButton/LblReviveCost").GetComponent<UILabel>();
-        _lblTimer = GameObject.Find("PanelHUD/BottomRight/LblTimer").GetComponent("UILabel") as UILabel;
+        _lblTimer = GameObject.Find("PanelHUD/BottomRight/LblTimer").GetComponent<UILabel>();
 
-        _LifeLabel = GameObject.Find("PanelHUD/BottomRight/Life/LifeCountLabel").GetComponent("UILabel") as UILabel;
-        _boostLabel = GameObject.Find("PanelHUD/BottomRight/Boost/BoostCountLabel").GetComponent("UILabel") as UILabel;
-        _magnetLabel = GameObject.Find("PanelHUD/BottomRight/Magnet/MagnetCountLabel").GetComponent("UILabel") as UILabel;
+        _LifeLabel = GameObject.Find("PanelHUD/BottomRight/Life/LifeCountLabel").GetComponent<UILabel>();
+        _boostLabel = GameObject.Find("PanelHUD/BottomRight/Boost/BoostCountLabel").GetComponent<UILabel>();
+        _magnetLabel = GameObject.Find("PanelHUD/BottomRight/Magnet/MagnetCountLabel").GetComponent<UILabel>();
 
-        _imgTokenBarFill = GameObject.Find("PanelHUD/TopLeft/ImgTokenBarFill").GetComponent("UISprite") as UISprite;
-        _imgVignette = GameObject.Find("PanelHUD/ImgVignette").GetComponent("UISprite") as UISprite;
-        _pauseButton = GameObject.Find("PanelHUD/TopRight/PauseButton").GetComponent("UIButton") as UIButton;
+        _imgTokenBarFill = GameObject.Find("PanelHUD/TopLeft/ImgTokenBarFill").GetComponent<UISprite>();
+        _imgVignette = GameObject.Find("PanelHUD/ImgVignette").GetComponent<UISprite>();
+        _pauseButton = GameObject.Find("PanelHUD/TopRight/PauseButton").GetComponent<UIButton>();
         _imgVignette.transform.localScale = new Vector3((ScreenUtil.getWidth() * (768f / ScreenUtil.getHeight())) + 40f, 808f, _imgVignette.transform.localScale.z);
 
         _lblMarkerMessage = GameObject.Find("PanelHUD/Center/LblMessage").GetComponent<UILabel>();

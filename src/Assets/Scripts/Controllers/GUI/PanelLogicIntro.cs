@@ -7,11 +7,11 @@ public class PanelLogicIntro : GenericPanelHandler
 	
     void Awake()
     {
-        _gameLogic = GameObject.Find( "GameLogic" ).GetComponent( "GameLogic" ) as GameLogic;
+        _gameLogic = GameObject.Find( "GameLogic" ).GetComponent<GameLogic>();
         
         BaseController._savePathPos = Vector3.zero;
         
-        _imgVignette = GameObject.Find( "PanelIntro/ImgVignette" ).GetComponent( "UISprite" ) as UISprite;
+        _imgVignette = GameObject.Find( "PanelIntro/ImgVignette" ).GetComponent<UISprite>();
         _imgVignette.transform.localScale = new Vector3( ( ScreenUtil.getWidth() * ( 768.0f / ScreenUtil.getHeight() ) ) + 40.0f, 808.0f, _imgVignette.transform.localScale.z );
         
         Init( "PanelLogicIntro" );

@@ -14,7 +14,7 @@ public class PanelLogicPause : GenericPanelHandler
 	void Awake()
 	{
        
-        _gameLogic = GameObject.Find("GameLogic").GetComponent("GameLogic") as GameLogic;
+        _gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
 		LoadLevel = false;
 		_loadingPanel = gameObject.transform.parent.transform.FindChild("LoadingPanel").gameObject;
 		_loadingPercentage = _loadingPanel.transform.FindChild("LoadingPer").GetComponent<UILabel>();

@@ -67,7 +67,7 @@ public class UIController : MonoBehaviour {
 
 	void Awake()
 	{
-		_fbUiManager=(GameObject.Find("FB").GetComponent("UIHandler")) as UIHandler;
+		_fbUiManager=GameObject.Find("FB").GetComponent<UIHandler>();
 		_PlaneSelectionScreen=GameObject.Find("UI Root/Camera/Anchor/PlaneSelection");
 		_mainScreen=GameObject.Find("UI Root/Camera/Anchor/MainScreenPanel");
 		_storePanel=GameObject.Find("UI Root/Camera/Anchor/StorePanel");
