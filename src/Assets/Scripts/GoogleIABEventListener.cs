@@ -87,8 +87,7 @@ public class GoogleIABEventListener : MonoBehaviour
 
 	void purchaseFailedEvent( string error )
 	{
-		UILabel _label = null; 
-		_label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
+		UILabel _label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
 		_label.text = "purchase failed";
 		Invoke("hideWaiting", 2);
 		Debug.Log( "purchaseFailedEvent: " + error );

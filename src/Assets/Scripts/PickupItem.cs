@@ -50,12 +50,12 @@ public class PickupItem : ExtendedMonoBehaviour
 		
 		public static bool IsPickupItem( GameObject obj )
 		{
-				return obj.tag == "PickupItem" ? true : false;
+				return obj.tag == "PickupItem";
 		}
 		
 		public static bool BelongsToPickupItem( GameObject obj )
 		{
-				return obj.transform.parent.tag == "PickupItem" ? true : false;
+				return obj.transform.parent.tag == "PickupItem";
 		}
 		
 		public void Reset()

@@ -491,8 +491,7 @@ public class PlaneController : BaseController
 						Player.direction = Player.MOVE_DIRECTION.RIGHT;
 					   Mdirection = Player.direction;
 						BaseController._savePathPos.z = collider.transform.position.z;
-						Vector3 newPath = new Vector3(pathPos.x,pathPos.y,collider.transform.position.z);
-						pathPos = newPath;
+						pathPos = new Vector3(pathPos.x,pathPos.y,collider.transform.position.z);
 				}
 				
 				else if(collider.tag == "leftturn")
@@ -506,8 +505,7 @@ public class PlaneController : BaseController
 					 Player.direction = Player.MOVE_DIRECTION.FORWARD;
 					 Mdirection = Player.direction;
 					 BaseController._savePathPos.x = collider.transform.position.x;
-					 Vector3 newPath = new Vector3(collider.transform.position.x,pathPos.y,pathPos.z);
-					 pathPos = newPath;
+					 pathPos = new Vector3(collider.transform.position.x,pathPos.y,pathPos.z);
 				}
 				
 				else if(collider.tag == "sonicboom")

@@ -101,7 +101,7 @@ public class Player : MonoBehaviour
         Application.targetFrameRate = 300;
         _direction = MOVE_DIRECTION.FORWARD;
         DB.SetDB();
-        SendMessage("ChangePlayerMode", PlayerMode.PLAYER_MODE_BALL, SendMessageOptions.DontRequireReceiver); ;
+        SendMessage("ChangePlayerMode", PlayerMode.PLAYER_MODE_BALL, SendMessageOptions.DontRequireReceiver);
         _gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
 
         Util.Assert(_planeController != null, "_planeController != null");

@@ -39,15 +39,11 @@ public class Tutorial : MonoBehaviour
     public void StateChanged(string state)
     {
         
-        GameObject boostBtn = GameObject.Find("BoostButton");
-        boostBtn.collider.enabled = false;
-        GameObject magnetBtn = GameObject.Find("KamiButton");
-        magnetBtn.collider.enabled = false;
-        GameObject pauseButton = GameObject.Find("PauseButton");
-        pauseButton.collider.enabled = false;
+        GameObject.Find("BoostButton").collider.enabled = false;
+        GameObject.Find("KamiButton").collider.enabled = false;
+        GameObject.Find("PauseButton").collider.enabled = false;
 
-        GameObject repairBtn = GameObject.Find("MagnetButton");
-        repairBtn.collider.enabled = false;
+        GameObject.Find("MagnetButton").collider.enabled = false;
 
 
         switch (state)
@@ -131,15 +127,11 @@ public class Tutorial : MonoBehaviour
             GetComponent<GameLogic>().PauseGameForTutorial();
             TutorialOn = true;
             TutorialPanel.SetActive(true);
-            GameObject boostBtn = GameObject.Find("BoostButton");
-            boostBtn.collider.enabled = false;
-            GameObject magnetBtn = GameObject.Find("KamiButton");
-            magnetBtn.collider.enabled = false;
-            GameObject pauseButton = GameObject.Find("PauseButton");
-            pauseButton.collider.enabled = false;
+            GameObject.Find("BoostButton").collider.enabled = false;
+            GameObject.Find("KamiButton").collider.enabled = false;
+            GameObject.Find("PauseButton").collider.enabled = false;
 
-            GameObject repairBtn = GameObject.Find("MagnetButton");
-            repairBtn.collider.enabled = false;
+            GameObject.Find("MagnetButton").collider.enabled = false;
 
             TutorialPanel.gameObject.transform.FindChild("BottomLeft").gameObject.SetActive(false);
             TutorialPanel.gameObject.transform.FindChild("BottomRightBoost").gameObject.SetActive(false);
@@ -151,14 +143,10 @@ public class Tutorial : MonoBehaviour
 
     void skip()
     {
-        GameObject boostBtn = GameObject.Find("BoostButton");
-        boostBtn.collider.enabled = true;
-        GameObject repairBtn = GameObject.Find("MagnetButton");
-        repairBtn.collider.enabled = true;
-        GameObject magnetBtn = GameObject.Find("KamiButton");
-        magnetBtn.collider.enabled = true;
-        GameObject pauseButton = GameObject.Find("PauseButton");
-        pauseButton.collider.enabled = true;
+        GameObject.Find("BoostButton").collider.enabled = true;
+        GameObject.Find("MagnetButton").collider.enabled = true;
+        GameObject.Find("KamiButton").collider.enabled = true;
+        GameObject.Find("PauseButton").collider.enabled = true;
         TutorialPanel.SetActive(false);
         GetComponent<GameLogic>().ResumeGame();
         Destroy(this.GetComponent<Tutorial>());
@@ -207,14 +195,10 @@ public class Tutorial : MonoBehaviour
 
     void press()
     {
-        GameObject boostBtn = GameObject.Find("BoostButton");
-        boostBtn.collider.enabled = true;
-        GameObject repairBtn = GameObject.Find("MagnetButton");
-        repairBtn.collider.enabled = true;
-        GameObject magnetBtn = GameObject.Find("KamiButton");
-        magnetBtn.collider.enabled = true;
-        GameObject pauseButton = GameObject.Find("PauseButton");
-        pauseButton.collider.enabled = true;
+        GameObject.Find("BoostButton").collider.enabled = true;
+        GameObject.Find("MagnetButton").collider.enabled = true;
+        GameObject.Find("KamiButton").collider.enabled = true;
+        GameObject.Find("PauseButton").collider.enabled = true;
         TutorialPanel.SetActive(false);
         GetComponent<GameLogic>().ResumeGame();
     }

@@ -200,8 +200,7 @@ public class BallController : BaseController
 				vel.z = 0;
 			if(currPos.z < _pathPos.z - 0.5f * _movementWidth)
 			{
-				Vector3 newVec = new Vector3(currPos.x, currPos.y, pathPos.z - 0.5f*_movementWidth);
-				transform.localPosition = newVec;
+				transform.localPosition = new Vector3(currPos.x, currPos.y, pathPos.z - 0.5f*_movementWidth);
 			}
 		}
 		else if(currPos.z > _pathPos.z + 0.5f * _movementWidth - 0.05f && Mdirection == Player.MOVE_DIRECTION.RIGHT)
@@ -210,8 +209,7 @@ public class BallController : BaseController
 				vel.z = 0;
 			if(currPos.z > _pathPos.z + 0.5f * _movementWidth)
 			{
-				Vector3 newVec = new Vector3(currPos.x, currPos.y, pathPos.z + 0.5f*_movementWidth);
-	            transform.localPosition = newVec;
+				transform.localPosition = new Vector3(currPos.x, currPos.y, pathPos.z + 0.5f*_movementWidth);
 			}
 		}
 
@@ -251,8 +249,7 @@ public class BallController : BaseController
 	{
 		if (transform.position.y < -0.7f)
 		{
-			Vector3 position = new Vector3(transform.position.x, - 0.0f, transform.position.z);
-			transform.position = position;
+			transform.position = new Vector3(transform.position.x, - 0.0f, transform.position.z);
 		}
 
 		// boundary check

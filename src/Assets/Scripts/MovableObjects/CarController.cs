@@ -105,8 +105,7 @@ public class CarController : ExtendedMonoBehaviour
 
 	public void Unfreeze()
 	{
-		bool _nonfrozen = true;
-		Util.Assert(_frozen == _nonfrozen, "_frozen == true");
+		Util.Assert(_frozen, "_frozen == true");
 		_frozen = false;
 		this.enabled = true;
 	}

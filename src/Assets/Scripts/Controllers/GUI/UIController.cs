@@ -410,8 +410,7 @@ public class UIController : MonoBehaviour {
 			//enable correct plane
 			//unlock
 
-			UISprite _buy_button=null;
-			_buy_button=_purchaseButtonSender.gameObject.transform.Find("Background").GetComponent<UISprite>();
+			UISprite _buy_button=_purchaseButtonSender.gameObject.transform.Find("Background").GetComponent<UISprite>();
 			_purchaseButtonSender.gameObject.transform.Find("Label").gameObject.SetActive(false);
 			_buy_button.spriteName="btn-purchased";
 			//logic on choosing correct plane
