@@ -314,11 +314,11 @@ public class Marker : MonoBehaviour {
 		if(activationCount <= 6 )
 		{
 			updateTime = true;
-			timeRemaining = 22f;
+			timeRemaining = timeToReachMarker;
 		}
 		else if(activationCount>6 && activationCount < 66)
 		{
-			timeRemaining = 22 + (activationCount-6)*2;
+			timeRemaining = timeToReachMarker + (activationCount-6)*2;
 		}
 		else
 		{

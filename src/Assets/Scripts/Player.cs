@@ -398,7 +398,7 @@ public class Player : MonoBehaviour
         else if (type == "close_pass")
         {
             _score += 10;
-            Messenger.Broadcast<string>("PlayerEffects.GOT_A_CLOSE_PASS", "PlayerEffects.GOT_A_CLOSE_PASS");
+            Messenger.Broadcast<string>(PlayerEffects.GOT_A_CLOSE_PASS, PlayerEffects.GOT_A_CLOSE_PASS);
             return;
         }
         else

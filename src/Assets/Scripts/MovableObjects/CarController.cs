@@ -54,7 +54,7 @@ public class CarController : ExtendedMonoBehaviour
 			_initialPos = transform.localPosition;
 		}
 		Reset();
-		Messenger.AddListener<string>("SONIC_BOOM_ACTIVATED",HandleMessages);
+		Messenger.AddListener<string>(PlayerEffects.SONIC_BOOM_ACTIVATED,HandleMessages);
 	}
 
 	void OnEnable()
@@ -173,7 +173,7 @@ public class CarController : ExtendedMonoBehaviour
 	public void HandleMessages(string type){
 		switch(type)
 		{
-		case "SONIC_BOOM_ACTIVATED":
+		case PlayerEffects.SONIC_BOOM_ACTIVATED:
 			float distance = (transform.position.z + HALF_CAR_LENGTH) - _player.position.z;
 			if (distance < 60f)
 				gameObject.SetActive(false);
