@@ -7,10 +7,10 @@ public class GoogleIABEventListener : MonoBehaviour
 {
 	public string ConsumeID ;
 	public string SuccessID ;
-	StorePanelController storing;
+	StorePanelController storePanel;
 	void Start ()
 	{
-		storing = GameObject.Find("StorePanel").GetComponent<StorePanelController>() ;
+		storePanel = GameObject.Find("StorePanel").GetComponent<StorePanelController>() ;
 	}
 
 
@@ -80,14 +80,14 @@ public class GoogleIABEventListener : MonoBehaviour
 
 	void hideWaiting()
 	{
-		UILabel _label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
+		UILabel _label = storePanel._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
 		_label.text = "please wait...";
-		storing._waitingPopUp.SetActive(false);	
+		storePanel._waitingPopUp.SetActive(false);	
 	}
 
 	void purchaseFailedEvent( string error )
 	{
-		UILabel _label = storing._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
+		UILabel _label = storePanel._waitingPopUp.transform.FindChild("Button/Label").GetComponent<UILabel>();
 		_label.text = "purchase failed";
 		Invoke("hideWaiting", 2);
 		Debug.Log( "purchaseFailedEvent: " + error );

@@ -97,8 +97,8 @@ public class Marker : MonoBehaviour {
 		Util.Assert(planeController != null, "Marker could not retrieve PlaneController from player");
 		Util.Assert(ballController != null, "Marker could not retrieve BallController from player");
 		
-		Vector3 vehicZ = new Vector3(0.0f, 0.0f, planeController.transform.position.z);
-		PlaceMarker(spawnDistance + vehicZ);
+		Vector3 planeZ = new Vector3(0.0f, 0.0f, planeController.transform.position.z);
+		PlaceMarker(spawnDistance + planeZ);
 
 		// Initial time process
 		timeRemaining = timeToReachMarker;
@@ -183,10 +183,10 @@ public class Marker : MonoBehaviour {
 		{
 			change = this.gameObject.transform.position.z - ballController.transform.position.z;
 		}
-		int flooredChange = Mathf.CeilToInt(change);
-		if (prevDistance != flooredChange && flooredChange >= 0)
-				DisplayDistance(flooredChange);
-		prevDistance = flooredChange;
+		int roundedChange = Mathf.CeilToInt(change);
+		if (prevDistance != roundedChange && roundedChange >= 0)
+				DisplayDistance(roundedChange);
+		prevDistance = roundedChange;
 
 	}
 
@@ -243,8 +243,8 @@ public class Marker : MonoBehaviour {
 
 			// Update Number count
 			UiManager.Instance._panelLogicHUD.UpdateCurrentMarkerCount(activationCount);
-			int scor = ActivationCount * Distance + player.numTokensInOnePlay*10;
-			DB.setIntForKey(scor, "KEY_FOR_CURRENT_SCORE");
+			int score = ActivationCount * Distance + player.numTokensInOnePlay*10;
+			DB.setIntForKey(score, "KEY_FOR_CURRENT_SCORE");
 			Invoke("OffsetMarker", 0.3f);
 		}
 	}

@@ -35,7 +35,7 @@ public class UIController : MonoBehaviour {
 	private UIHandler _fbUiManager;
 	private GameObject _purchaseButtonSender;
 	private mineStats statsPanel;
-	private GameObject LaseSelectedPlaneActivationImage=null;
+	private GameObject LastSelectedPlaneActivationImage=null;
 
 	void Start()
 	{
@@ -205,11 +205,11 @@ public class UIController : MonoBehaviour {
 		GameObject _activate=_lockPlaneManager.ActiveSprite;
 		_lockPlaneManager.ShowUnlockImage();
 
-		if(LaseSelectedPlaneActivationImage)
+		if(LastSelectedPlaneActivationImage)
 		{
-			LaseSelectedPlaneActivationImage.SetActive(false);
+			LastSelectedPlaneActivationImage.SetActive(false);
 		}
-		LaseSelectedPlaneActivationImage=_activate;	
+		LastSelectedPlaneActivationImage=_activate;	
 		_activate.SetActive(true);
 	}
 	
@@ -226,11 +226,11 @@ public class UIController : MonoBehaviour {
 		GameObject _activate=_lockPlaneManager.ActiveSprite;
 		_lockPlaneManager.ShowUnlockImage();
 
-		if(LaseSelectedPlaneActivationImage)
+		if(LastSelectedPlaneActivationImage)
 		{
-			LaseSelectedPlaneActivationImage.SetActive(false);
+			LastSelectedPlaneActivationImage.SetActive(false);
 		}
-		LaseSelectedPlaneActivationImage=_activate;	
+		LastSelectedPlaneActivationImage=_activate;	
 		_activate.SetActive(true);
 	}
 	
@@ -247,11 +247,11 @@ public class UIController : MonoBehaviour {
 		GameObject _activate=_lockPlaneManager.ActiveSprite;
 		_lockPlaneManager.ShowUnlockImage();
 		
-		if(LaseSelectedPlaneActivationImage)
+		if(LastSelectedPlaneActivationImage)
 		{
-			LaseSelectedPlaneActivationImage.SetActive(false);
+			LastSelectedPlaneActivationImage.SetActive(false);
 		}
-		LaseSelectedPlaneActivationImage=_activate;	
+		LastSelectedPlaneActivationImage=_activate;	
 		_activate.SetActive(true);
 	}
 	
@@ -268,11 +268,11 @@ public class UIController : MonoBehaviour {
 		GameObject _activate=_lockPlaneManager.ActiveSprite;
 		_lockPlaneManager.ShowUnlockImage();
 		
-		if(LaseSelectedPlaneActivationImage)
+		if(LastSelectedPlaneActivationImage)
 		{
-			LaseSelectedPlaneActivationImage.SetActive(false);
+			LastSelectedPlaneActivationImage.SetActive(false);
 		}
-		LaseSelectedPlaneActivationImage=_activate;	
+		LastSelectedPlaneActivationImage=_activate;	
 		_activate.SetActive(true);	
 	}
 	
@@ -286,11 +286,11 @@ public class UIController : MonoBehaviour {
 		GameObject _activate=_lockPlaneManager.ActiveSprite;
 		_lockPlaneManager.ShowUnlockImage();
 		
-		if(LaseSelectedPlaneActivationImage)
+		if(LastSelectedPlaneActivationImage)
 		{
-			LaseSelectedPlaneActivationImage.SetActive(false);
+			LastSelectedPlaneActivationImage.SetActive(false);
 		}
-		LaseSelectedPlaneActivationImage=_activate;	
+		LastSelectedPlaneActivationImage=_activate;	
 		_activate.SetActive(true);
 	}
 	
@@ -307,11 +307,11 @@ public class UIController : MonoBehaviour {
 		GameObject _activate=_lockPlaneManager.ActiveSprite;
 		_lockPlaneManager.ShowUnlockImage();
 		
-		if(LaseSelectedPlaneActivationImage)
+		if(LastSelectedPlaneActivationImage)
 		{
-			LaseSelectedPlaneActivationImage.SetActive(false);
+			LastSelectedPlaneActivationImage.SetActive(false);
 		}
-		LaseSelectedPlaneActivationImage=_activate;	
+		LastSelectedPlaneActivationImage=_activate;	
 		_activate.SetActive(true);
 	}
 
