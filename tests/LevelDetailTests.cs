@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// G13 cars, G14 the first-launch tutorial and G16 the small behaviours, played in the host's first normal level.
+// Cars, the first-launch tutorial and the small behaviours, played in the host's first normal level.
 public class LevelDetailTests
 {
 	const string Level = "1.1_Normal_NewYork", Ui = "UI Root/Camera/Anchor/", Tut = Ui + "TutorialPanel/";
@@ -28,7 +28,7 @@ public class LevelDetailTests
 	static void FlyTo(Player p, float z) { Until(() => p.position.z >= z); }
 
 	[Fact]
-	public void G13_CarStartsNearThePlayer_DrivesAndStops_ThenASonicBoomRemovesTheCarsAhead()
+	public void CarStartsNearThePlayer_DrivesAndStops_ThenASonicBoomRemovesTheCarsAhead()
 	{
 		Player p = Start();
 		Transform car = GameObject.Find("Car1").transform;
@@ -58,7 +58,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G14_TutorialCoinPausesAndShowsItsPart_NextWalksTheParts_ThenEndsTheTutorial()
+	public void TutorialCoinPausesAndShowsItsPart_NextWalksTheParts_ThenEndsTheTutorial()
 	{
 		Player p = Start(-1f); // the tutorial coins' lane
 		Until(() => Shown(Tut + "BottomRightMag"), 300);
@@ -82,7 +82,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G14_PressResumesUntilTheNextCoin_SkipEndsTheTutorial()
+	public void PressResumesUntilTheNextCoin_SkipEndsTheTutorial()
 	{
 		Start(-1f);
 		foreach (string part in new[] { "BottomRightMag", "BottomLeft", "BottomRightBoost" }) // magnet, gold, boost coins
@@ -99,7 +99,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G14_MarkerClockWaitsOnFirstLaunch_ALaterLaunchHasNoTutorial()
+	public void MarkerClockWaitsOnFirstLaunch_ALaterLaunchHasNoTutorial()
 	{
 		string clock = Ui + "PanelHUD/Center/LblMarkerTime";
 		Start(-1f);
@@ -119,7 +119,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_LightFlickersOnAndOff()
+	public void LightFlickersOnAndOff()
 	{
 		Play.Level(Level);
 		Light light = Play.Find<Light>("FlickerLight");
@@ -138,7 +138,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_BatFliesItsPathOnceTheGameRuns()
+	public void BatFliesItsPathOnceTheGameRuns()
 	{
 		Play.Level(Level);
 		Transform bat = GameObject.Find("Bat").transform;
@@ -152,7 +152,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_DemoGoButtonLogs()
+	public void DemoGoButtonLogs()
 	{
 		Play.Menu();
 		Play.Click(Ui + "DemoUI/GoButton");
@@ -160,7 +160,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_ShadowFollowsThePlane()
+	public void ShadowFollowsThePlane()
 	{
 		Player p = Start();
 		FlyTo(p, 85f); // in the detour at x 8
@@ -170,7 +170,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_UiScalesToTheScreen()
+	public void UiScalesToTheScreen()
 	{
 		foreach (int width in new[] { 1280, 2048 })
 		{
@@ -187,7 +187,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_DyingShowsTheRedScreen_ThenTheScaledGameOverPanel()
+	public void DyingShowsTheRedScreen_ThenTheScaledGameOverPanel()
 	{
 		Start();
 		Until(() => Logic.gameState == GameState.LIFEISABOUTTOEND);
@@ -203,7 +203,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_LevelCompleteRatesThreeStars()
+	public void LevelCompleteRatesThreeStars()
 	{
 		Player p = Start();
 		FlyTo(p, 97f);
@@ -214,7 +214,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_MagnetTokenFlagsThePlayersTouch()
+	public void MagnetTokenFlagsThePlayersTouch()
 	{
 		OnHItMagnet.Hit = false; // static: other tests touch it
 		Player p = Start();
@@ -225,7 +225,7 @@ public class LevelDetailTests
 	}
 
 	[Fact]
-	public void G16_DebugKeys_BBoosts_SpaceSwitchesMode_RSendsThePlaneBack()
+	public void DebugKeys_BBoosts_SpaceSwitchesMode_RSendsThePlaneBack()
 	{
 		Player p = Start();
 		FlyTo(p, 24f); // the boost token at 22

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// G10 pause, G11 game over panels, G12 chase mode, G15 normal levels' end.
+// Pause, the game over panels, chase mode and the normal levels' end.
 public class LevelFlowTests
 {
 	const string A = "UI Root/Camera/Anchor/";
@@ -36,7 +36,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G10_PauseResumeRestartAndExit()
+	public void PauseResumeRestartAndExit()
 	{
 		Play.Started(Levels.Endless);
 		Play.Seconds(1);
@@ -67,7 +67,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G11_GameOverAwesomeAfterNewBestMarkerElseSorry()
+	public void GameOverAwesomeAfterNewBestMarkerElseSorry()
 	{
 		Play.Started(Levels.Endless);
 		Fly(30); // straight on: marker 1, then the ball runs out of power
@@ -109,7 +109,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G12_ChaseSpeedsUpEvery10sAndTheTrackRunsAhead()
+	public void ChaseSpeedsUpEvery10sAndTheTrackRunsAhead()
 	{
 		Play.Started(Levels.Endless);
 		Transform ground = GameObject.Find("TrackDefaultElements").transform;
@@ -138,7 +138,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G12_TokensGoalDrainsTheEarnedTokensThenEndsTheGame()
+	public void TokensGoalDrainsTheEarnedTokensThenEndsTheGame()
 	{
 		Play.Started(Levels.Endless);
 		while (Z < 102f) Play.Frames(1); // the marker saves the 3 tokens picked
@@ -158,7 +158,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G15_NormalLevelCompletesWhenTheTimeRunsOut()
+	public void NormalLevelCompletesWhenTheTimeRunsOut()
 	{
 		Play.Started(Levels.NormalLevels[1]);
 		Fly(59.5f, dodge: true);
@@ -176,7 +176,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G15_NextOnTheLastLevelAndPreviousOnTheFirstStayOnIt()
+	public void NextOnTheLastLevelAndPreviousOnTheFirstStayOnIt()
 	{
 		foreach (var (at, button) in new[] { (3, "NextButton"), (0, "PreviousButton") })
 		{
@@ -188,7 +188,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G15_GameOverPanelShowsWhyAndRestartsOnTapOrGoesToTheMenu()
+	public void GameOverPanelShowsWhyAndRestartsOnTapOrGoesToTheMenu()
 	{
 		Play.Started(Levels.NormalLevels[0]);
 		Fly(30);
@@ -208,7 +208,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void G15_SpecialUiSwitchesToTheNextAndLastLevel()
+	public void SpecialUiSwitchesToTheNextAndLastLevel()
 	{
 		Play.Level(Levels.NormalLevels[0]);
 		// each press and the level it leaves us in: the first level has no "Last Level", the last no "Next Level"

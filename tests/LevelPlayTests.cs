@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// G1-G9: a game level from the host's builders, played with taps, stick, tilt, keys and HUD buttons.
+// A game level from the host's builders, played with taps, stick, tilt, keys and HUD buttons.
 public class LevelPlayTests
 {
 	const string N = "1.1_Normal_NewYork", H = "UI Root/Camera/Anchor/PanelHUD/";
@@ -30,7 +30,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G1_TapOnTheIntroStartsTheGame()
+	public void TapOnTheIntroStartsTheGame()
 	{
 		Play.Level(N);
 		Assert.True(On("PanelIntro/LblTapToStart"));
@@ -45,7 +45,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G2_ThePlaneFollowsStickTiltAndTheTrack()
+	public void ThePlaneFollowsStickTiltAndTheTrack()
 	{
 		Play.Started(N);
 		Transform plane = P._planeController.transform;
@@ -83,7 +83,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G2_ALightTiltRaisesThePlaneTheSameBeforeAndAfterTheHeightCheckpoint()
+	public void ALightTiltRaisesThePlaneTheSameBeforeAndAfterTheHeightCheckpoint()
 	{
 		Play.Started(N);
 		TiltControls tilt = Play.Find<TiltControls>("Player");
@@ -96,7 +96,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G3_PickupsCountAndTokensScoreX8WithinThreeSeconds()
+	public void PickupsCountAndTokensScoreX8WithinThreeSeconds()
 	{
 		Play.Level(N);
 		Play.Seconds(3.5f); // on the intro: no token streak yet
@@ -128,7 +128,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G4_BoostAndMagnetButtons()
+	public void BoostAndMagnetButtons()
 	{
 		Play.Started(Levels.Endless);
 		FlyTo(27);
@@ -152,7 +152,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G5_HitsCrumpleThePlaneThenMakeABallThatSlowsDown()
+	public void HitsCrumpleThePlaneThenMakeABallThatSlowsDown()
 	{
 		Play.Started(N);
 		FlyTo(141);
@@ -172,7 +172,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G5_ChaseObstaclesGoalEndsTheGameOnTheFirstHit()
+	public void ChaseObstaclesGoalEndsTheGameOnTheFirstHit()
 	{
 		Play.Level(Levels.Endless);
 		Logic.chaseModeGoals = ChaseModeGoals.Obstacles;
@@ -185,7 +185,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G6_A_BallDiesSixSecondsOnThenWhenItsPowerIsDrained()
+	public void ABallDiesSixSecondsOnThenWhenItsPowerIsDrained()
 	{
 		Play.Started(N);
 		FlyTo(161);
@@ -208,7 +208,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G7_RevivePaysSeventyFiveTokensEarnedInPlay()
+	public void RevivePaysSeventyFiveTokensEarnedInPlay()
 	{
 		Play.Started(Levels.Endless);
 		for (int i = 0; i < 60 && DB.getIntForKey("KEY_FOR_NO_OF_TOKEN_COINS") < 75; i++) FlyTo(P.position.z + 100, true);
@@ -230,7 +230,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G7_KamiGemRepairsTheBallIntoAPlaneAndAddsTenSeconds()
+	public void KamiGemRepairsTheBallIntoAPlaneAndAddsTenSeconds()
 	{
 		Play.Started(N);
 		FlyTo(170);
@@ -250,7 +250,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G8_ReachingAMarkerCountsItSavesAndMovesItOn()
+	public void ReachingAMarkerCountsItSavesAndMovesItOn()
 	{
 		Play.Started(N);
 		Assert.Equal((100 - (int)P.position.z).ToString(), Play.Text(H + "TopLeft/MarkerSpacer/LblMarkerDistance"));
@@ -275,7 +275,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G8_ABallReachingAMarkerIsRepairedThereAndCountsItOnce()
+	public void ABallReachingAMarkerIsRepairedThereAndCountsItOnce()
 	{
 		Play.Started(N);
 		FlyTo(96);
@@ -289,7 +289,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G8_A_LandedPlaneRunsOutOfTimeThroughTheGameOverHandler_G16_DeathMessageFadesInThenHides()
+	public void ALandedPlaneRunsOutOfTimeThroughTheGameOverHandler_DeathMessageFadesInThenHides()
 	{
 		Play.Started(N);
 		FlyTo(101);
@@ -314,7 +314,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void G9_HudShowsTokensPowerAndTime()
+	public void HudShowsTokensPowerAndTime()
 	{
 		Play.Started(N);
 		UISprite bar = Play.Find<UISprite>("PanelHUD/TopLeft/ImgTokenBarFill");

@@ -5,7 +5,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// The menu "0_NewUI" (JOBS.md M1..M8), played through the host's level.
+// The menu "0_NewUI", played through the host's level.
 public class MenuTests
 {
 	const string Main = "MainScreenPanel/", P = "PlaneSelection/", Wait = "StorePanel/WaitingPopUp/", Coins = "KEY_FOR_NO_OF_TOKEN_COINS", Chosen = "KEY_FOR_INDEX_OF_SELECTED_PLANE", LeafLock = "KEY_FOR__PLANE_LOCKED_LEAF_PLANE";
@@ -14,7 +14,7 @@ public class MenuTests
 	static readonly string[] Saved = { "KEY_FOR_HIGHEST_SCORE_TILL_NOW", "KEY_FOR_NO_OF_MARKER" };
 
 	[Fact]
-	public void M1_MenuShowsFiguresPlaneLocksPlaceholderAvatarMusicAndFirstFlurrySession()
+	public void MenuShowsFiguresPlaneLocksPlaceholderAvatarMusicAndFirstFlurrySession()
 	{
 		Play.Menu();
 		Play.Frames(1);
@@ -34,7 +34,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M1_AReturningPlayerSeesSavedFiguresAndUserPngAndNoNewFlurrySession()
+	public void AReturningPlayerSeesSavedFiguresAndUserPngAndNoNewFlurrySession()
 	{
 		Play.Menu();
 		Play.Frames(1);
@@ -52,7 +52,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_PlaneScreenOpensIgnoresChoosingALockedPlaneAndGoesBack()
+	public void PlaneScreenOpensIgnoresChoosingALockedPlaneAndGoesBack()
 	{
 		Play.Menu();
 		Click(Main + "PlaneButton");
@@ -65,7 +65,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_BuyingAPlaneWithCoinsEarnedInPlayAsksThenTakesThePriceUnlocksAndSelectsIt()
+	public void BuyingAPlaneWithCoinsEarnedInPlayAsksThenTakesThePriceUnlocksAndSelectsIt()
 	{
 		Play.Menu();
 		int coins = EarnInEndlessRun(150);
@@ -79,13 +79,13 @@ public class MenuTests
 		Assert.Equal((coins - 150).ToString(), Text(P + "Stats/Coins/CoinLabel"));
 		Assert.Equal((0, 3, "btn-purchased", false), (PlayerPrefs.GetInt(LeafLock), PlayerPrefs.GetInt(Chosen), Ui(Leaf + "Buy/Background").GetComponent<UISprite>().spriteName, Shown(Leaf + "Buy/Label")));
 		Showing(Leaf + "Active", Default + "Active");
-		Click(Default + "Select"); // M2 (a second bought plane needs earned coins): the choice moves the mark
+		Click(Default + "Select"); // choosing a second bought plane (which needs earned coins) moves the mark
 		Assert.Equal(5, PlayerPrefs.GetInt(Chosen));
 		Showing(Default + "Active", Leaf + "Active");
 	}
 
 	[Fact]
-	public void M3_BuyingWithTooFewCoinsShowsTheWaitingPopupForTwoSeconds()
+	public void BuyingWithTooFewCoinsShowsTheWaitingPopupForTwoSeconds()
 	{
 		Play.Menu();
 		Click(Main + "PlaneButton");
@@ -99,7 +99,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M4_StatsPanelShowsTheSavedFiguresAndGoesBackWhereItWasOpened()
+	public void StatsPanelShowsTheSavedFiguresAndGoesBackWhereItWasOpened()
 	{
 		Play.Menu();
 		for (int i = 0; i < Saved.Length; i++) PlayerPrefs.SetInt(Saved[i], 10 + i); // best score and marker: no coins
@@ -116,7 +116,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M5_StoreOpensFromMenuAndStatsAndReactsToFailedAndPaidPurchases()
+	public void StoreOpensFromMenuAndStatsAndReactsToFailedAndPaidPurchases()
 	{
 		Play.Menu();
 		Click(Main + "StoreButton");
@@ -143,7 +143,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M6_LeaderboardsShowTheSubmittedScoresOnceAndNoFriendsAndGoBack()
+	public void LeaderboardsShowTheSubmittedScoresOnceAndNoFriendsAndGoBack()
 	{
 		Play.Menu();
 		Leaderboard.ReportScore("Ann", 500);
@@ -165,7 +165,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M7_PlayShowsTheLoadingProgressThenLoadsTheEndlessRun()
+	public void PlayShowsTheLoadingProgressThenLoadsTheEndlessRun()
 	{
 		Play.Menu();
 		Click(Main + "PlayButton");
@@ -179,7 +179,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M8_APlaneCardShowsItsPlaneOnlyBetweenItsLimits()
+	public void APlaneCardShowsItsPlaneOnlyBetweenItsLimits()
 	{
 		Play.Menu();
 		Click(Main + "PlaneButton");
